@@ -418,6 +418,9 @@ public class YKFreeman : YKPersistentSingleton<YKFreeman> {
         HatTalkChance.Add(0.01f);
         HatTalkChance.Add(0.05f);
         HatTalkChance.Add(0.05f);
+        while (HatTalkChance.Count < allHatList.Count) {
+            HatTalkChance.Add(0f);
+        }
 
         MonstersHaveLovePoints = new List<int>();
         MonstersHaveLovePoints.Add(1);

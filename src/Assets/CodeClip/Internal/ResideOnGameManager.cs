@@ -1211,7 +1211,7 @@ public class YKGameManager : MonoBehaviour
                         10f, new Color(255, 255, 255, 1)));
 
                 CloudController.StartCloud();
-                    ChangeRestPlafromSprite(true, 0);
+                    StartCoroutine(ChangeRestPlafromSprite(true, 0));
             }
                 break;
 
@@ -1240,7 +1240,7 @@ public class YKGameManager : MonoBehaviour
                         10f, new Color(255, 255, 255, 0)));
                 
                 SnowController.StartSnow();
-                ChangeRestPlafromSprite(false, 1);
+                StartCoroutine(ChangeRestPlafromSprite(false, 1));
 
             }
                 break;

@@ -525,6 +525,10 @@ public class YKPlayerController : MonoBehaviour
             //讀取npc talk mask
             LayerMask l = 1<<(int)YKEnum.LayerEnum.rightMonster;
             RaycastHit2D hit = Physics2D.Raycast(Camera.main.ScreenToWorldPoint (Input.mousePosition),Vector2.zero,1,l);
+            if(hit)
+            {
+                CheckInDialogue(hit);
+            }
             //讀取商人 mask
             l = 1<<(int)YKEnum.LayerEnum.chestBox;
             hit = Physics2D.Raycast(Camera.main.ScreenToWorldPoint (Input.mousePosition),Vector2.zero,1,l);
@@ -1078,6 +1082,13 @@ public class YKPlayerController : MonoBehaviour
 
     protected void CreateMonster()
     {
+        YKPlatform next = YKGameManager.Instance.NextPlatform;
+        if(next != null)
+        {
+            next.CreateMonsteCrab();
+            next.CreateMonsterSnail();
+            next.CreateMonsterFly();
+        }
     }
     //Player Catch on ground platform, player animation will playing on any status.
     protected void CatchPlayerOnGround()

@@ -1,0 +1,21 @@
+// The host's start: loads StartScreen, then runs the typed commands (standard input, or a file).
+using System;
+using System.IO;
+
+namespace Hopetown.Host
+{
+    public static class Program
+    {
+        public static int Main(string[] args)
+        {
+            TextReader input = args.Length > 0 ? new StreamReader(args[0]) : Console.In;
+            Game.Boot("StartScreen");
+            string line;
+            while (!UnityEngine.Application.HasQuit && (line = input.ReadLine()) != null)
+            {
+                Console.WriteLine(Commands.Execute(line));
+            }
+            return 0;
+        }
+    }
+}
