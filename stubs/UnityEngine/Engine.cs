@@ -40,6 +40,7 @@ namespace UnityEngine
             {
                 throw new ArgumentException("Scene '" + name + "' couldn't be loaded: no builder registered.");
             }
+            Physics2D.ForgetContacts();
             foreach (GameObject root in s_roots.ToArray())
             {
                 if (!root.m_bDontDestroy && !root.m_bTemplate)
@@ -149,6 +150,8 @@ namespace UnityEngine
         /// <summary>Forgets every object, coroutine and timer, and resets time (between tests).</summary>
         public static void Reset()
         {
+            Physics2D.Reset();
+            Errors.Clear();
             foreach (GameObject root in s_roots.ToArray())
             {
                 root.m_bDontDestroy = false;
@@ -166,7 +169,6 @@ namespace UnityEngine
             Time.Reset();
             Input.Reset();
             Application.HasQuit = false;
-            Physics2D.Reset();
         }
 
         // ---- internals used by the rest of the stand-in --------------------------------------
@@ -443,14 +445,23 @@ namespace UnityEngine
             }
             catch (TargetInvocationException e)
             {
-                System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw();
-                throw;
+                LogException(e.InnerException);
+                return true;
             }
             if (result is IEnumerator routine)
             {
                 StartCoroutine(b, routine);
             }
             return true;
+        }
+
+        /// <summary>Exceptions thrown by scripts since the last Reset (Unity logs them and goes on).</summary>
+        public static readonly List<Exception> Errors = new List<Exception>();
+
+        internal static void LogException(Exception e)
+        {
+            Errors.Add(e);
+            Debug.LogError(e.ToString());
         }
 
         /// <summary>Sends a message to the active, awoken behaviours of one object (collisions, triggers).</summary>
@@ -629,7 +640,18 @@ namespace UnityEngine
                         Done = true;
                         return;
                     }
-                    if (!top.MoveNext())
+                    bool more;
+                    try
+                    {
+                        more = top.MoveNext();
+                    }
+                    catch (Exception e)
+                    {
+                        LogException(e);
+                        Done = true;
+                        return;
+                    }
+                    if (!more)
                     {
                         m_stack.Pop();
                         continue;

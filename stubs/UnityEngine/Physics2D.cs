@@ -478,7 +478,7 @@ namespace UnityEngine
         static void Send(Contact c, Phase phase)
         {
             SendSide(c.a, c.ba, c.b, c.bb, c, phase, c.normal);
-            SendSide(c.b, c.bb, c.a, c.ba, c, phase, -c.normal);
+            SendSide(c.b, c.bb, c.a, c.ba, c, phase, Vector2.zero - c.normal);
         }
 
         // To the receiving collider's object, and to its body's object when that is a parent.
@@ -516,7 +516,7 @@ namespace UnityEngine
                 }
                 if (!gone(c.b))
                 {
-                    SendSide(c.b, c.bb, c.a, c.ba, c, Phase.Exit, -c.normal);
+                    SendSide(c.b, c.bb, c.a, c.ba, c, Phase.Exit, Vector2.zero - c.normal);
                 }
             }
         }
@@ -541,6 +541,9 @@ namespace UnityEngine
             s_forces.Clear();
             gravity = new Vector2(0, -9.81f);
         }
+
+        // A scene is torn down: no exit messages to objects that are going too.
+        internal static void ForgetContacts() { s_pairs.Clear(); }
 
         internal static void ObjectDeactivated(GameObject go) { DropPairs(c => Under(c, go)); }
 

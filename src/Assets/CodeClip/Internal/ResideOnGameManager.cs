@@ -1331,7 +1331,7 @@ public class YKGameManager : MonoBehaviour
             }
 
 
-            if (m_bPlayerStartTalk && Instance.TalkState == YKEnum.TalkState.None)
+            if (m_bPlayerStartTalk && Instance.TalkState == YKEnum.TalkState.Player)
             {
                 Instance.Player.PlayerBeginTalk();
             }

@@ -307,7 +307,7 @@ public class YKPlayerController : MonoBehaviour
                 if(Vector3.Distance(pos,start)<0.2f)
                 {
                     YKGameManager.Instance.StartCatch = false;
-                    YKGameManager.Instance.WaitFly = true;
+                    YKGameManager.Instance.ReallyFly = true;
                 }
 
             }
