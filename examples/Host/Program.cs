@@ -10,10 +10,19 @@ namespace Hopetown.Host
         {
             TextReader input = args.Length > 0 ? new StreamReader(args[0]) : Console.In;
             Game.Boot("StartScreen");
+            string seed = Environment.GetEnvironmentVariable("HOPETOWN_SEED");
+            if (seed != null)
+            {
+                UnityEngine.Random.InitState(int.Parse(seed));
+            }
             string line;
             while (!UnityEngine.Application.HasQuit && (line = input.ReadLine()) != null)
             {
-                Console.WriteLine(Commands.Execute(line));
+                string printed = Commands.Execute(line);
+                if (printed.Length > 0)
+                {
+                    Console.WriteLine(printed);
+                }
             }
             return 0;
         }

@@ -1,5 +1,7 @@
 using System;
+using System.Globalization;
 using System.IO;
+using Hopetown.Host;
 using UnityEngine;
 using Xunit;
 
@@ -8,7 +10,9 @@ namespace Hopetown.Tests
     [CollectionDefinition("engine", DisableParallelization = true)]
     public class EngineCollection { }
 
-    // Each test starts from a fresh engine, an empty save in its own file, and a seeded Random.
+    // Each test starts from a fresh engine, an empty save in its own file, and a seeded Random; it
+    // fails if a script threw (the engine logs and goes on, as Unity does).
+    [Collection("engine")]
     public abstract class GameTest : IDisposable
     {
         protected GameTest()
@@ -21,8 +25,45 @@ namespace Hopetown.Tests
 
         public void Dispose()
         {
+            Exception[] errors = Engine.Errors.ToArray();
             Engine.Reset();
             File.Delete(PlayerPrefs.FilePath);
+            Assert.Empty(errors);
+        }
+
+        protected static YKFreeman Freeman { get { return YKPersistentSingleton<YKFreeman>.Instance; } }
+        protected static YKGameManager GameManager { get { return YKGameManager.Instance; } }
+
+        /// <summary>A host command, as typed; fails on the host's complaints.</summary>
+        protected static string Do(string command)
+        {
+            string printed = Commands.Execute(command);
+            Assert.False(printed.StartsWith("unknown") || printed.StartsWith("no ") || printed.StartsWith("bad "), printed);
+            return printed;
+        }
+
+        /// <summary>Scene1 from the start, the player standing on the first platform.</summary>
+        protected static void StartGame()
+        {
+            Game.Boot("Scene1");
+            Do("wait 1.5");
+            Assert.NotNull(GameManager.Player);
+        }
+
+        /// <summary>The hold (in seconds) that carries the standing player to the target x: the game's
+        /// jump reaches (view width - 1) * hold / 1.5 units.</summary>
+        protected static float HoldFor(float targetX)
+        {
+            float dx = targetX - GameManager.Player.transform.position.x;
+            return Mathf.Clamp(dx * 1.5f / (YKCameraController.CameraBoundsWidth - 1f), 0.05f, 1.5f);
+        }
+
+        /// <summary>Jumps to the centre of the next platform and lets the landing settle.</summary>
+        protected static void JumpToNext()
+        {
+            float hold = HoldFor(GameManager.NextPlatform.GetPlatformCenter().x);
+            Do("hold " + hold.ToString("F3", CultureInfo.InvariantCulture));
+            Do("wait 2");
         }
     }
 }
