@@ -9,7 +9,12 @@ namespace Hopetown.Host
         public static void Build()
         {
             Scenes.MainCamera();
-            MainScreenScene.Gui(MainScreenScene.Canvas(null), new Color(0, 0, 0, 0));
+            Transform canvas = MainScreenScene.Canvas(null);
+            MainScreenScene.Gui(canvas, new Color(0, 0, 0, 0));
+            // The family's hat picture (YKHat.ChangeMe, kept for this scene): its picture at child(0).
+            GameObject hat = MainScreenScene.Ui(canvas, "Hat", 0, 600, typeof(YKHat));
+            MainScreenScene.Ui(hat.transform, "Picture", 0, 0, typeof(UnityEngine.UI.Image))
+                .GetComponent<UnityEngine.UI.Image>().sprite = Sprite.Create("hat", 160, 120);
 
             // The floor's top at y -7; it runs on far to the right, where the kid hops.
             GameObject floor = Scenes.Node(null, "Floor", new Vector3(40f, -7.5f, 0), typeof(BoxCollider2D));

@@ -217,20 +217,29 @@ namespace Hopetown.Host
             return page.transform;
         }
 
-        // YKMenu on the page: 0 the board, 1 quit (may be hidden; GoMenuPage shows it), 2 makers,
-        // 3 feedback, 4 light, 5 sound; a section's child(0) is the content it opens. Sound and light
-        // contents: 0 "on", 1 "off", each with its check mark at child(0).
+        // The page: 0 the backdrop, 1 the settings list (YKMenu; GoMenuPage shows it), 2..5 the sound
+        // switch of YKMainScreen.SoundOn/SoundOff: 2 "on" lit, 3 "on" dim, 4 "off" lit, 5 "off" dim.
+        // YKMenu's list: 0 the board, 1 quit, 2 makers, 3 feedback, 4 light, 5 sound; a section's
+        // child(0) is the content it opens. Sound and light contents: 0 "on", 1 "off", each with its
+        // check mark at child(0).
         static Transform BuildMenuPage(Transform canvas)
         {
             Transform page = Page(canvas, "MenuPage");
-            page.gameObject.AddComponent<YKMenu>();
-            Ui(page, "Board", 0, 0, typeof(Image));
-            Ui(page, "Quit", 0, -215, typeof(Image));
+            Ui(page, "Backdrop", 0, 0, typeof(Image));
+            Transform menu = Ui(page, "Menu", 0, 0).transform;
+            string[] switches = { "SoundOnLit", "SoundOnDim", "SoundOffLit", "SoundOffDim" };
+            for (int i = 0; i < switches.Length; i++)
+            {
+                Ui(page, switches[i], i < 2 ? -150 : 150, -700, typeof(Image)).SetActive(i == 0 || i == 3);
+            }
+            menu.gameObject.AddComponent<YKMenu>();
+            Ui(menu, "Board", 0, 0, typeof(Image));
+            Ui(menu, "Quit", 0, -215, typeof(Image));
             string[] sections = { "Maker", "FeedBack", "Light", "Sound" };
             float[] y = { -60, 101, 255, 416 };
             for (int i = 0; i < sections.Length; i++)
             {
-                Transform section = Ui(page, sections[i], 0, y[i], typeof(Image)).transform;
+                Transform section = Ui(menu, sections[i], 0, y[i], typeof(Image)).transform;
                 GameObject content = Ui(section, "Content", 0, 0, typeof(Image));
                 if (i >= 2)
                 {
@@ -283,7 +292,7 @@ namespace Hopetown.Host
                     Ui(partner, "UnSelect", 0, 0, typeof(Image));
                     Ui(partner, "Crab", 0, 20, typeof(Image));
                     Ui(partner, "Lock", 0, 0, typeof(Image));
-                    Prices(partner, 2000, 200, 0);
+                    Prices(partner, 0, 0, 20); // sold for gems: YKMainScreen.ShowBuyBox(.., YKItem) shows the gem price
                     partner.gameObject.AddComponent<YKItem>();
                 }
                 else

@@ -1183,7 +1183,7 @@ public class YKGameManager : MonoBehaviour
             }
             if (platform.transform.position.x - platform.GetPlatformWidth() / 2 < YKCameraController.CameraBoundsMaxX)
             {
-                break;
+                continue;
             }
             if (platform.PlatformType < YKEnum.PlatformType.type7)
             {
@@ -1393,6 +1393,7 @@ public class YKGameManager : MonoBehaviour
         }
 
         DialogueTime = 0;
+        InDialogue = false;
         CurrentMonster.StopTalkToPlayer();
         Instance.Player.PlayerStopTalk();
 

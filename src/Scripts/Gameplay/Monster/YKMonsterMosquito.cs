@@ -140,6 +140,7 @@ public class YKMonsterMosquito : YKMonster
     public override void TalkFinish()
     {
         m_TalkFinish = true;
+        RecoverGame();
     }
 
     private void LateUpdate()

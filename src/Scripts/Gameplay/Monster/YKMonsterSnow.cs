@@ -27,6 +27,7 @@ public class YKMonsterSnow : YKMonster
     public override void TalkFinish()
     {
         base.TalkFinish();
+        RecoverGame();
         StartCoroutine(FlyOut(1f));
     }
 

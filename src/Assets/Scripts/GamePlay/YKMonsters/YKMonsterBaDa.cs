@@ -186,5 +186,6 @@ public class YKMonsterBaDa : YKMonster
     public override void TalkFinish()
     {
         m_TalkFinish = true;        
+        RecoverGame();
     }
 }

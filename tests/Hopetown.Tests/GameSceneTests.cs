@@ -1,0 +1,330 @@
+using System.Globalization;
+using System.Linq;
+using Hopetown.Host;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace Hopetown.Tests
+{
+    // Issue 5: the game scene (Scene1) as a player meets it.
+    public class GameSceneTests : GameTest
+    {
+        static string F(float v) { return v.ToString("F3", CultureInfo.InvariantCulture); }
+
+        static YKPlatform Platform(int index) { return GameManager.SelectPlatform(index); }
+
+        // The hold that lands the standing player on the middle of the target's top: the game's jump
+        // (YKPlayerController.velocityFunction) followed down to the target's height.
+        static float HoldToLand(YKPlatform target)
+        {
+            Vector3 from = GameManager.Player.transform.position;
+            Vector3 to = target.GetPlatformCenter();
+            float scale = GameManager.Player.GetComponent<Rigidbody2D>().gravityScale;
+            float g = -Physics2D.gravity.y * scale;
+            float lo = 0.05f, hi = 1.5f;
+            for (int i = 0; i < 30; i++)
+            {
+                float hold = (lo + hi) / 2;
+                float vy = 13.6f * (1 + hold);
+                float vx = (YKCameraController.CameraBoundsWidth - 1) * hold / 1.5f * 10 * scale / 2 / vy;
+                float disc = vy * vy - 2 * g * (to.y + 0.5f - from.y);
+                float reach = disc < 0 ? float.MinValue : vx * (vy + Mathf.Sqrt(disc)) / g;
+                if (reach < to.x - from.x) lo = hold; else hi = hold;
+            }
+            return (lo + hi) / 2 + 1f / 60; // the press frame itself does not count
+        }
+
+        // Hops onto the next platform and waits until the player is on it (or 3 s).
+        static void Hop()
+        {
+            int from = GameManager.CurrentPlatformIndex;
+            Do("hold " + F(HoldToLand(GameManager.NextPlatform)));
+            for (int i = 0; i < 60 && GameManager.CurrentPlatformIndex == from; i++)
+            {
+                Do("wait 0.05");
+            }
+        }
+
+        // A jump that falls short, into the gap before the next platform; waits for its end.
+        static void FallShort()
+        {
+            float gapX = (GameManager.CurrentPlatform.transform.GetChild(1).position.x + GameManager.NextPlatform.transform.GetChild(0).position.x) / 2;
+            Do("hold " + F(HoldFor(gapX)));
+            Do("wait 4");
+        }
+
+        // 1. A hop: the hold's reach, the score by distance, the score text, the view, the platforms.
+        [Fact]
+        public void AHopScoresItsDistanceAndMovesTheViewAndThePlatformsOn()
+        {
+            StartGame();
+            float startX = GameManager.Player.transform.position.x;
+            float viewX = Camera.main.transform.position.x;
+            int lastAhead = GameManager.createPlatformIndex;
+            YKPlatform target = GameManager.NextPlatform;
+
+            Hop();
+            Assert.Same(target, GameManager.CurrentPlatform);
+            float x = GameManager.Player.transform.position.x;
+            Assert.InRange(x, target.GetPlatformCenter().x - 0.3f, target.GetPlatformCenter().x + 0.3f);
+            int score = GameManager.GamePoints;
+            Assert.InRange(score, (int)((x - startX) * 100) - 1, (int)((x - startX) * 100) + 1);
+            Assert.DoesNotContain("Canvas/Point: " + score, Do("show")); // still counting up
+            Do("wait 1");
+            Assert.Contains("Canvas/Point: " + score, Do("show"));
+            Assert.True(Camera.main.transform.position.x > viewX + 3);
+            Assert.True(GameManager.createPlatformIndex > lastAhead);
+
+            Hop();
+            Hop();
+            Assert.Null(Platform(0)); // far behind: gone
+        }
+
+        // 1. The reach grows with the hold up to 1.5 s, no further.
+        [Fact]
+        public void TheReachGrowsWithTheHoldUpToOneAndAHalfSeconds()
+        {
+            float[] reach = new float[3];
+            float[] holds = { 0.75f, 1.5f, 3f };
+            for (int i = 0; i < holds.Length; i++)
+            {
+                UnityEngine.Random.InitState(7);
+                StartGame();
+                float startX = GameManager.Player.transform.position.x;
+                Do("hold " + F(holds[i]));
+                Do("wait 0.5");
+                reach[i] = GameManager.Player.transform.position.x - startX;
+            }
+            Assert.True(reach[1] > reach[0] + 0.3f);
+            Assert.InRange(reach[2], reach[1] - 0.1f, reach[1] + 0.1f);
+        }
+
+        // 2. The difficulty follows the score, and the new platforms follow the difficulty.
+        [Fact]
+        public void TheDifficultyFollowsTheScoreAndTheNewPlatformsFollowIt()
+        {
+            StartGame();
+            int[] points = { 11999, 12000, 19999, 20000, 35000, 42000, 44999, 45000 };
+            string[] states = { "easy", "normal", "normal", "hard", "hard", "veryHard", "veryHard", "god" };
+            for (int i = 0; i < points.Length; i++)
+            {
+                GameManager.SetGamePoints(points[i]);
+                Do("wait 0.1");
+                Assert.Contains("state: " + states[i], Do("show"));
+            }
+            int lastEasy = GameManager.createPlatformIndex;
+            Hop();
+            YKEnum.PlatformType[] easy = { YKEnum.PlatformType.type1, YKEnum.PlatformType.type2, YKEnum.PlatformType.type3, YKEnum.PlatformType.type4, YKEnum.PlatformType.type13 };
+            YKEnum.PlatformType[] god = { YKEnum.PlatformType.type5, YKEnum.PlatformType.type6, YKEnum.PlatformType.type8, YKEnum.PlatformType.type9,
+                YKEnum.PlatformType.type11, YKEnum.PlatformType.type12, YKEnum.PlatformType.type14, YKEnum.PlatformType.type15 };
+            Assert.True(GameManager.createPlatformIndex > lastEasy);
+            for (int i = GameManager.CurrentPlatformIndex; i <= GameManager.createPlatformIndex; i++)
+            {
+                Assert.Contains(Platform(i).PlatformType, i <= lastEasy ? easy : god);
+            }
+        }
+
+        // 3. After a landing the platform ahead may rise or sink (seed 47: it sinks).
+        [Fact]
+        public void ThePlatformAheadMayRiseOrSink()
+        {
+            UnityEngine.Random.InitState(47);
+            StartGame();
+            Hop();
+            YKPlatform ahead = GameManager.NextPlatform;
+            float y = ahead.transform.position.y;
+            Do("wait 3.5");
+            Assert.InRange(Mathf.Abs(ahead.transform.position.y - y), 0.3f, 1f);
+        }
+
+        // 3. A path platform (type13-15) ahead moves up, back and down, pausing at each stop (seed 43).
+        [Fact]
+        public void APathPlatformMovesUpAndDown()
+        {
+            UnityEngine.Random.InitState(43);
+            StartGame();
+            Hop();
+            Hop();
+            YKPlatform path = GameManager.NextPlatform;
+            Assert.True(path.PlatformType >= YKEnum.PlatformType.type13);
+            float y = path.transform.position.y;
+            Do("wait 3");
+            Assert.Equal(y + 2, path.transform.position.y, 1);
+            Do("wait 4");
+            Assert.Equal(y, path.transform.position.y, 1);
+            Do("wait 4");
+            Assert.Equal(y - 2, path.transform.position.y, 1);
+        }
+
+        // 3. A cracked platform (type10-12) shakes, then falls with the player on it (seed 20, hard).
+        [Fact]
+        public void ACrackedPlatformShakesThenFallsWithThePlayer()
+        {
+            UnityEngine.Random.InitState(20);
+            StartGame();
+            GameManager.SetGamePoints(20000);
+            for (int i = 0; i < 4; i++)
+            {
+                Hop();
+            }
+            YKPlatform cracked = GameManager.CurrentPlatform;
+            Assert.InRange(cracked.PlatformType, YKEnum.PlatformType.type10, YKEnum.PlatformType.type12);
+            Vector3 at = cracked.transform.position;
+            Do("wait 2");
+            Assert.NotEqual(at, cracked.transform.position);
+            Assert.Equal(at.y, cracked.transform.position.y, 1);
+            Do("wait 2");
+            Assert.True(cracked.transform.position.y < at.y - 2);
+            Assert.True(GameManager.Player.transform.position.y < at.y - 2);
+            Do("wait 3");
+            Assert.Contains("lives: 0", Do("show"));
+        }
+
+        // 3. A balance platform (type7-9) lets go of the player after a moment (seed 52, hard).
+        [Fact]
+        public void ABalancePlatformLetsGoOfThePlayer()
+        {
+            UnityEngine.Random.InitState(52);
+            StartGame();
+            GameManager.SetGamePoints(20000);
+            for (int i = 0; i < 5; i++)
+            {
+                Hop();
+            }
+            Assert.InRange(GameManager.CurrentPlatform.PlatformType, YKEnum.PlatformType.type7, YKEnum.PlatformType.type9);
+            Rigidbody2D body = GameManager.Player.GetComponent<Rigidbody2D>();
+            Do("wait 0.5");
+            Assert.True((body.constraints & RigidbodyConstraints2D.FreezePositionX) != 0);
+            Do("wait 1");
+            Assert.Equal(RigidbodyConstraints2D.FreezeRotation, body.constraints);
+        }
+
+        // 4. Falls: a life lost and the crab comes back; then the result panel, the ranking, the best, the name.
+        [Fact]
+        public void AFallCostsALifeAndTheLastOneOpensTheResultPanel()
+        {
+            Game.Boot("MainScreen");
+            Freeman.HaveMonsters[(int)YKEnum.MonsterType.monsterCrab] = 1; // the crab partner: a second life
+            Freeman.AddGamePoint(5000);
+            Freeman.AddGamePoint(100);
+            Freeman.HightestGamePoint = 5000;
+            Do("wait 3");
+            Do("click YKMainScreen.GoAdventure");
+            Do("wait 3");
+            Assert.Contains("lives: 2", Do("show"));
+            Hop();
+            Hop();
+            int score = GameManager.GamePoints;
+            for (int i = 3; i <= 5; i++)
+            {
+                Assert.Equal(YKEnum.PlatformType.type13, Platform(i).PlatformType); // path platforms: no respawn there
+            }
+
+            FallShort();
+            string shown = Do("show");
+            Assert.Contains("lives: 1", shown);
+            Assert.Contains("player: MonsterCrabPlayer(Clone)", shown);
+            Assert.Contains("on platform 6", shown);
+            Assert.True(GameManager.Player.CheckInPos2Pos(GameManager.CurrentPlatform));
+            Assert.Equal(GameManager.CurrentPlatform.GetPlatformCenter().y + 0.5f, GameManager.Player.transform.position.y, 1);
+
+            FallShort();
+            shown = Do("show");
+            Assert.Contains("open: HiddenBoxRoom", shown);
+            Assert.Contains("HiddenBoxRoom/Score/Text: " + score, shown);
+            Assert.Contains("Row0/Score: 5000", shown);
+            Assert.Contains("Row1/Score: " + score, shown);
+            Assert.Contains("Row2/Score: 100", shown);
+            Assert.Contains("best: 5000", shown);
+            Do("type ABCD");
+            Assert.Equal("ABC", Freeman.ScoreRankList[1].RankName);
+        }
+
+        // 5. The result buttons: retry, green coins, one more chance, back to the main screen.
+        [Fact]
+        public void TheResultButtonsRetryRewardGiveAChanceAndLeave()
+        {
+            StartGame();
+            Hop();
+            FallShort();
+            Do("click YKGameManager.Retry");
+            Do("wait 1.5");
+            string shown = Do("show");
+            Assert.Contains("scene: Scene1", shown);
+            Assert.Contains("score: 0", shown);
+            Assert.Contains("open: -", shown);
+            Assert.Contains("player: Player(Clone)", shown);
+
+            FallShort();
+            int green = Freeman.CoinGreen;
+            Do("click YKGameManager.GoToHome");
+            string added = Do("show").Split('\n').Single(l => l.Contains("CoinAdd/Text: +"));
+            int reward = int.Parse(added.Substring(added.IndexOf('+') + 1));
+            Assert.InRange(reward, 10, 20);
+            Do("wait 2.1");
+            Assert.Equal(green + reward, Freeman.CoinGreen);
+
+            Do("click YKScoreBox.HiddenBoxRoom"); // the chance button closes the panel and gives the chance
+            Do("click YKGameManager.AdsRewardOneChance");
+            Do("wait 1.5");
+            Assert.Contains("player: Player(Clone)", Do("show"));
+            int index = GameManager.CurrentPlatformIndex;
+            Hop();
+            Assert.Equal(index + 1, GameManager.CurrentPlatformIndex);
+
+            FallShort();
+            Do("click YKGameManager.GoToMainScreen");
+            Do("wait 1");
+            Assert.Equal("MainScreen", SceneManager.GetActiveScene().name);
+        }
+
+        // 6. GamePause stops time mid-jump; a second one goes on from there.
+        [Fact]
+        public void GamePauseStopsTimeAndASecondGoesOn()
+        {
+            StartGame();
+            Do("hold " + F(HoldToLand(GameManager.NextPlatform)));
+            Do("wait 0.2");
+            Do("click YKGameManager.GamePause");
+            Vector3 at = GameManager.Player.transform.position;
+            Do("wait 2");
+            Assert.Contains("paused", Do("show"));
+            Assert.Equal(at, GameManager.Player.transform.position);
+
+            Do("click YKGameManager.GamePause");
+            Do("wait 2");
+            Assert.DoesNotContain("paused", Do("show"));
+            Assert.Equal(1, GameManager.CurrentPlatformIndex);
+        }
+
+        // 7. CollectBox slides the box bar out and back; a tap while it moves is ignored.
+        [Fact]
+        public void CollectBoxSlidesTheBarOutAndBack()
+        {
+            StartGame();
+            RectTransform box = (RectTransform)YKGUIManager.Instance.BoxCollection.GetChild(0);
+            float x = box.anchoredPosition.x;
+            Do("click YKGUIManager.CollectBox");
+            Do("wait 0.5");
+            Do("click YKGUIManager.CollectBox"); // still moving: ignored
+            Do("wait 1");
+            Assert.Equal(x - 600, box.anchoredPosition.x, 1);
+            Do("click YKGUIManager.CollectBox");
+            Do("wait 1.5");
+            Assert.Equal(x, box.anchoredPosition.x, 1);
+        }
+
+        // 8. YKMomController (in no scene) follows the player six units behind.
+        [Fact]
+        public void MomFollowsThePlayerSixUnitsBehind()
+        {
+            StartGame();
+            YKMomController mom = new GameObject("Mom").AddComponent<YKMomController>();
+            Hop();
+            Do("wait 0.5");
+            Assert.Equal(GameManager.Player.transform.position.x - 6, mom.transform.position.x, 2);
+            Assert.Equal(0, mom.transform.position.y, 3);
+        }
+    }
+}

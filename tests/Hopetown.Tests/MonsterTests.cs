@@ -1,0 +1,433 @@
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using YKEnum;
+
+namespace Hopetown.Tests
+{
+    // Issue 6: Scene1's flowers, hurts, monsters, talk, weather, achievements, gift box, hints and shadows.
+    // Monsters, flowers and hurts come either from a seed (the game spawns them) or from the game's own
+    // prefabs placed on a platform ahead the way YKPlatform's Create* methods place them.
+    public class MonsterTests : GameTest
+    {
+        static string F(float v) { return v.ToString("F2", CultureInfo.InvariantCulture); }
+
+        /// <summary>A copy of the game's prefab at that height above the platform's centre.</summary>
+        static T Put<T>(T prefab, YKPlatform platform, float height) where T : Component
+        {
+            T thing = Object.Instantiate(prefab);
+            thing.transform.position = platform.GetPlatformCenter() + new Vector3(0, height, 0);
+            return thing;
+        }
+
+        /// <summary>A flower or hurt on the platform's middle stand, as CreatePlatformFlower / CreateHurtGrass do.</summary>
+        static T OnStand<T>(T prefab, YKPlatform platform) where T : Component
+        {
+            Transform stands = platform.transform.GetChild(2);
+            T thing = Object.Instantiate(prefab);
+            thing.transform.SetParent(stands.GetChild(stands.childCount / 2));
+            thing.transform.localPosition = Vector3.zero;
+            return thing;
+        }
+
+        static void Tap(Component thing)
+        {
+            Do("tap " + F(thing.transform.position.x) + " " + F(thing.transform.position.y));
+        }
+
+        static bool Shown(Transform hint) { return hint.GetComponent<SpriteRenderer>().color.a > 0.9f; }
+
+        // Whose talk box shows words: the monster's or the player's object name, "" for none.
+        static string TalkBox()
+        {
+            SpriteRenderer word = Object.FindObjectsOfType<SpriteRenderer>()
+                .FirstOrDefault(r => r.transform.parent != null && r.transform.parent.name == "Dialogue(Clone)");
+            return word == null ? "" : word.transform.parent.parent.parent.name;
+        }
+
+        // The achievement banners YKPushAch shows over that time, by their icon, each banner once.
+        static List<string> BannersDuring(float seconds)
+        {
+            Transform push = YKPushAch.Instance.transform;
+            HashSet<Transform> seen = new HashSet<Transform>();
+            List<string> icons = new List<string>();
+            for (float t = 0; t < seconds; t += 0.2f)
+            {
+                Assert.InRange(push.childCount, 0, 1); // one banner at a time, the others wait their turn
+                for (int i = 0; i < push.childCount; i++)
+                {
+                    if (seen.Add(push.GetChild(i)))
+                    {
+                        icons.Add(push.GetChild(i).GetChild(0).GetComponent<UnityEngine.UI.Image>().sprite.name);
+                    }
+                }
+                Do("wait 0.2");
+            }
+            return icons;
+        }
+
+        // ---- 1. flowers ---------------------------------------------------------------------------
+
+        [Fact]
+        public void RedAndGreenFlowersAddTheirCoinsToTheCounters()
+        {
+            StartGame();
+            YKPlatform next = GameManager.NextPlatform;
+            next.ClearPlatform();
+            YKPlatformFlower red = OnStand(GameManager.FlowerPerfab[1], next);
+            YKPlatformFlower green = OnStand(GameManager.FlowerPerfab[5], next);
+            int coin = Freeman.Coin, greenCoin = Freeman.CoinGreen;
+
+            JumpToNext();
+            Assert.Equal(coin + red.CoinAdd, Freeman.Coin);
+            Assert.Equal(greenCoin + green.CoinAdd, Freeman.CoinGreen);
+            string shown = Do("show");
+            Assert.Contains("Canvas/Coin: " + (Freeman.Coin - GameManager.StartCoin), shown);
+            Assert.Contains("Canvas/CoinGreen: " + green.CoinAdd, shown);
+            Assert.True(red == null && green == null); // picked, they fade away
+        }
+
+        // ---- 1 and 9. coin achievements, the banner queue, the hats at 15 and 20 -------------------
+
+        [Fact]
+        public void CoinAchievementsQueueOneBannerEachAndUnlockTheHatsAt15And20()
+        {
+            StartGame();
+            foreach (int done in new[] { 0, 1, 2, 3, 4, 5, 6, 7, 8, 16, 17, 18, 19 })
+            {
+                Freeman.AchievementList[done] = true;
+            }
+            Freeman.Coin = GameManager.StartCoin + 298;
+            Freeman.CoinGreen = GameManager.StartGreenCoin + 28;
+            GameManager.NextPlatform.ClearPlatform();
+            OnStand(GameManager.FlowerPerfab[1], GameManager.NextPlatform); // +2 red: 50, 100, 200 and 300 at once
+
+            JumpToNext();
+            Assert.True(Freeman.allHatList[(int)PlayerHatType.Leifen]); // 17 done
+            Assert.False(Freeman.allHatList[(int)PlayerHatType.King]);
+            Assert.Equal(new[] { "ach9", "ach10", "ach11", "ach12" }, BannersDuring(13)); // one after the other
+            GameManager.NextPlatform.ClearPlatform();
+            OnStand(GameManager.FlowerPerfab[1], GameManager.NextPlatform); // red again: nothing new
+            OnStand(GameManager.FlowerPerfab[4], GameManager.NextPlatform); // +2 green: 10, 20 and 30
+
+            JumpToNext();
+            Assert.True(Freeman.allHatList[(int)PlayerHatType.King]); // 20 done
+            Assert.Equal(new[] { "ach13", "ach14", "ach15" }, BannersDuring(10));
+        }
+
+        // ---- 2. hurts and the snow monster's shield ------------------------------------------------
+
+        [Fact]
+        public void HurtGrassKillsThePlayer()
+        {
+            StartGame();
+            OnStand(GameManager.HurtPerfab[0], GameManager.NextPlatform);
+            JumpToNext();
+            Do("wait 2");
+            string shown = Do("show");
+            Assert.Contains("lives: 0", shown);
+            Assert.Contains("open: HiddenBoxRoom", shown);
+        }
+
+        [Fact]
+        public void ASnowMonsterFollowsAndItsShieldTakesTheNextHurt()
+        {
+            StartGame();
+            YKMonsterSnow snow = Put(GameManager.MonsterSnowPerfab, GameManager.NextPlatform, 1.5f);
+            JumpToNext();
+            YKDefine shield = Object.FindObjectOfType<YKDefine>();
+            Assert.NotNull(shield);
+            Assert.Same(GameManager.Player.transform, shield.transform.parent);
+            Assert.InRange(Vector3.Distance(snow.transform.position, GameManager.Player.transform.position), 0, 2);
+
+            OnStand(GameManager.HurtPerfab[1], GameManager.NextPlatform);
+            JumpToNext();
+            Assert.Contains("lives: 1", Do("show"));
+            Assert.Equal(2, GameManager.CurrentPlatformIndex);
+            Assert.True(shield == null && snow == null);
+        }
+
+        // ---- 3. the mosquito -----------------------------------------------------------------------
+
+        [Fact]
+        public void AMosquitoFollowsForThirtySecondsAndFillsThePlatformsAheadWithFlowers()
+        {
+            StartGame();
+            YKMonsterMosquito mosquito = Put(GameManager.MonsterMosquitoPerfab, GameManager.NextPlatform, 2.5f);
+            mosquito.currentPlatform = GameManager.NextPlatform;
+            JumpToNext();
+            Assert.Same(mosquito, GameManager.FollowMos);
+            YKPlatform[] ahead = Enumerable.Range(0, GameManager.PlatformCollection.childCount)
+                .Select(i => GameManager.PlatformCollection.GetChild(i).GetComponent<YKPlatform>())
+                .Where(p => p.PlatformType <= PlatformType.type6 && p.transform.GetChild(0).position.x > YKCameraController.CameraBoundsMaxX).ToArray();
+            Assert.NotEmpty(ahead);
+            foreach (YKPlatform platform in ahead)
+            {
+                Transform stands = platform.transform.GetChild(2);
+                Assert.All(Enumerable.Range(0, stands.childCount), i => Assert.Equal(1, stands.GetChild(i).childCount));
+            }
+
+            JumpToNext();
+            Assert.InRange(Vector3.Distance(mosquito.transform.position, GameManager.Player.transform.position), 0, 2);
+            Do("wait 26");
+            Assert.False(mosquito == null);
+            Do("wait 5");
+            Assert.True(mosquito == null); // flown off
+            Assert.False(GameManager.UseMonsterMosquito);
+        }
+
+        // ---- 4. snails, flies and crabs ahead --------------------------------------------------------
+
+        [Fact]
+        public void SnailsAndFliesAppearOnThePlatformsAheadOnceTheGameIsHard()
+        {
+            UnityEngine.Random.InitState(274);
+            StartGame();
+            GameManager.SetGamePoints(20000);
+            JumpToNext();
+            JumpToNext();
+            Assert.Contains("state: hard", Do("show"));
+            YKPlatform next = GameManager.NextPlatform;
+            float left = next.transform.GetChild(0).position.x, right = next.transform.GetChild(1).position.x;
+            Assert.InRange(Object.FindObjectOfType<YKMonsterSnail>().transform.position.x, left, right);
+            Assert.InRange(Object.FindObjectOfType<YKMonsterFly>().transform.position.x, left, right);
+        }
+
+        [Fact]
+        public void ACrabAppearsAheadAndGivesALifeThatFollowsThePlayer()
+        {
+            UnityEngine.Random.InitState(1947);
+            StartGame();
+            GameManager.SetGamePoints(20000);
+            JumpToNext();
+            YKMonsterCrab crab = Object.FindObjectOfType<YKMonsterCrab>();
+            Assert.Same(GameManager.NextPlatform, crab.m_pPlatform); // it has dropped onto the platform ahead
+            Do("hold " + F(HoldFor(crab.transform.position.x)));
+            Do("wait 2");
+            Assert.Contains("lives: 2", Do("show"));
+            YKLife life = GameManager.FollowLife;
+            Do("wait 2");
+            Vector3 overHead = GameManager.Player.transform.position + new Vector3(life.OffsetX, life.OffsetY, 0);
+            Assert.InRange(Vector3.Distance(life.transform.position, overHead), 0, 0.1f); // it keeps by the player
+        }
+
+        // ---- 5. the fly ----------------------------------------------------------------------------
+
+        [Fact]
+        public void AFlyComesOutOfTheHoleDivesAtThePlayerAndLeaves()
+        {
+            StartGame();
+            YKPlatform next = GameManager.NextPlatform;
+            Transform hole = next.transform.GetChild(3);
+            YKMonsterFly fly = Object.Instantiate(GameManager.MonsterFlyPerfab);
+            fly.transform.position = hole.GetChild(1).position;
+            fly.StartFlyOut(hole.position, next.transform.GetChild(0).position.x, next.transform.GetChild(1).position.x);
+            Do("wait 1.2");
+            Assert.Equal(hole.position.y, fly.transform.position.y, 3); // out of the hole, dancing over it
+
+            JumpToNext();
+            Do("wait 1");
+            Assert.Contains("lives: 0", Do("show"));
+            Do("wait 5");
+            Assert.True(fly == null);
+        }
+
+        // ---- 6. BaDa -------------------------------------------------------------------------------
+
+        [Fact]
+        public void BaDaCarriesThePlayerAheadAndTheFlightScores()
+        {
+            UnityEngine.Random.InitState(274); // the next platform is one BaDa can pick the player up from
+            StartGame();
+            YKPlatform next = GameManager.NextPlatform;
+            YKMonsterBaDa bada = Put(GameManager.MonsterBaDaPerfab, next, 2.5f);
+            bada.currentPlatform = next;
+            JumpToNext(); // through BaDa, then it catches the player on the platform
+            Assert.True(GameManager.IsFly);
+            Do("wait 2");
+            Assert.True(GameManager.ReallyFly);
+            Assert.Same(bada.transform, GameManager.Player.transform.parent.parent);
+            int points = GameManager.GamePoints;
+            float x = GameManager.Player.transform.position.x, y = bada.transform.position.y;
+
+            float camX = Camera.main.transform.position.x;
+            Do("press " + F(camX) + " 0");
+            Do("drag " + F(camX) + " 3");
+            Do("wait 0.2");
+            Assert.InRange(bada.transform.position.y, y + 2.5f, y + 3.5f);
+            Do("release");
+
+            Do("wait 22"); // 15 s of flight, then down to a platform ahead
+            Assert.False(GameManager.IsFly);
+            Assert.True(GameManager.Player.CheckInPos2Pos(GameManager.CurrentPlatform));
+            Assert.True(GameManager.CurrentPlatformIndex > 10);
+            float flown = GameManager.Player.transform.position.x - x;
+            Assert.InRange(GameManager.GamePoints - points, (int)(flown * 100) - 300, (int)(flown * 100) + 300);
+            Assert.True(Freeman.AchievementList[(int)AchieventEnum.FirstFly]);
+            Assert.True(Freeman.FirstFlyTeach);
+        }
+
+        // ---- 7. talk -------------------------------------------------------------------------------
+
+        [Fact]
+        public void TappingASnailStartsATalkThatEndsAndGivesTheGameBack()
+        {
+            UnityEngine.Random.InitState(5); // a talk the snail enjoys
+            StartGame();
+            Freeman.PlayerHat = PlayerHatType.Bucket; // the last hat
+            GameManager.GetMonster(MonsterType.monsterSnail); // one at home: an enjoyed talk takes another out
+            int love = Freeman.CurrentLovePoints[(int)MonsterType.monsterSnail];
+            YKMonsterSnail snail = Put(GameManager.MonsterSnailPerfab, GameManager.NextPlatform, 0.2f);
+
+            Tap(snail);
+            Do("wait 3");
+            Assert.Contains("talking", Do("show"));
+            Assert.Equal("MonsterSnail(Clone)", TalkBox());
+            Do("wait 3");
+            Assert.Equal("Player(Clone)", TalkBox());
+            Do("wait 2");
+            Assert.DoesNotContain("talking", Do("show"));
+            Assert.Equal("", TalkBox());
+            Assert.Equal(love + 1, Freeman.CurrentLovePoints[(int)MonsterType.monsterSnail]);
+            Assert.Equal(2, Freeman.HaveMonsters[(int)MonsterType.monsterSnail]);
+
+            JumpToNext();
+            Assert.Equal(1, GameManager.CurrentPlatformIndex);
+        }
+
+        [Theory]
+        [InlineData("mosquito")]
+        [InlineData("snow")]
+        [InlineData("crab")]
+        [InlineData("bada")]
+        public void AnUntouchedMonsterTalksThenLeavesAndThePlayerGoesOn(string kind)
+        {
+            StartGame();
+            YKPlatform next = GameManager.NextPlatform;
+            YKMonster monster = kind == "mosquito" ? Put(GameManager.MonsterMosquitoPerfab, next, 2.5f)
+                : kind == "snow" ? Put<YKMonster>(GameManager.MonsterSnowPerfab, next, 1.5f)
+                : kind == "bada" ? Put<YKMonster>(GameManager.MonsterBaDaPerfab, next, 2.5f)
+                : Put<YKMonster>(GameManager.MonsterGrabPerfab, next, 0.5f);
+            if (monster is YKMonsterMosquito mosquito)
+            {
+                mosquito.currentPlatform = next;
+            }
+            Do("wait 0.5");
+            Tap(monster);
+            Do("wait 2");
+            Assert.Contains("talking", Do("show"));
+            Do("wait 7");
+            Assert.DoesNotContain("talking", Do("show"));
+            Assert.True(monster == null);
+
+            JumpToNext();
+            Assert.Equal(1, GameManager.CurrentPlatformIndex);
+        }
+
+        // ---- 8. weather --------------------------------------------------------------------------
+
+        [Fact]
+        public void TheWeatherTurnsFromSunToRainToSnowAndThePlatformsAheadTurnSnowy()
+        {
+            UnityEngine.Random.InitState(14); // rain within 30 s, snow 35 s later
+            StartGame();
+            Assert.Contains("weather: Sun", Do("show"));
+            Assert.Contains(Object.FindObjectsOfType<SpriteRenderer>(), r => r.name.StartsWith("Cloud"));
+
+            Do("wait 33");
+            Assert.Contains("weather: Rain", Do("show"));
+            Assert.NotEmpty(Object.FindObjectsOfType<YKRainPoint>());
+            Assert.True(GameManager.GetComponent<AudioSource>().isPlaying); // the rain's sound
+            Assert.True(Freeman.AchievementList[(int)AchieventEnum.FirstAdvInRain]);
+
+            Do("wait 36");
+            Assert.Contains("weather: Snow", Do("show"));
+            Assert.NotEmpty(Object.FindObjectsOfType<YKSnowPoint>());
+            Assert.False(GameManager.GetComponent<AudioSource>().isPlaying);
+            Assert.True(Freeman.AchievementList[(int)AchieventEnum.FirstAdvInSnow]);
+            YKPlatform[] platforms = Enumerable.Range(0, GameManager.PlatformCollection.childCount)
+                .Select(i => GameManager.PlatformCollection.GetChild(i).GetComponent<YKPlatform>()).ToArray();
+            Assert.All(platforms, p => Assert.Equal(p.transform.GetChild(0).position.x > YKCameraController.CameraBoundsMaxX,
+                p.GetComponent<SpriteRenderer>().sprite == p.snowSprite)); // those in view stay as they are
+        }
+
+        // ---- 10. the gift box ------------------------------------------------------------------------
+
+        [Fact]
+        public void TappingAGiftBoxGivesGreenCoinsAndTheGameGoesOn()
+        {
+            StartGame();
+            GameManager.CreateAdsGift(GameManager.NextPlatform.GetPlatformCenter() + new Vector3(0, 1.3f, 0));
+            int green = Freeman.CoinGreen;
+            Tap(GameManager.AdsGift);
+            string shown = Do("show");
+            int added = int.Parse(shown.Split('\n').Single(l => l.Contains("Canvas/CoinAdd/Text: +")).Split('+')[1]);
+            Assert.InRange(added, 10, 20);
+            Do("wait 2.5");
+            Assert.Equal(green + added, Freeman.CoinGreen);
+            Assert.Contains("Canvas/CoinGreen: " + added, Do("show"));
+            Assert.True(Shown(GameManager.OpenGiftAlertTrans) && Freeman.OpenGiftAlert); // the first-time hint
+
+            Do("drag 0 0"); // the next touch lands elsewhere
+            JumpToNext();
+            Assert.Equal(1, GameManager.CurrentPlatformIndex);
+        }
+
+        // ---- 11. first-time hints ------------------------------------------------------------------
+
+        [Fact]
+        public void FirstTimeHintsShowOnceAndAreRemembered()
+        {
+            StartGame();
+            Assert.True(Shown(GameManager.FirstTapJumpTrans));
+            Do("wait 5");
+            Assert.True(Freeman.FirstTapJump);
+            Assert.True(Shown(GameManager.FirstMeetGrassTrans)); // flowers in view
+            Put(GameManager.MonsterSnailPerfab, GameManager.NextPlatform, 0.2f);
+            Do("wait 5");
+            Assert.True(Shown(GameManager.FirstGetMonsterTrans)); // after the flowers' hint
+            Do("wait 4");
+            Assert.True(Freeman.FirstGetMonster && Freeman.FirstMeetGrass);
+            Do("quit");
+
+            PlayerPrefs.Reload();
+            StartGame();
+            Put(GameManager.MonsterSnailPerfab, GameManager.NextPlatform, 0.2f);
+            Do("wait 1");
+            Assert.False(Shown(GameManager.FirstTapJumpTrans) || Shown(GameManager.FirstGetMonsterTrans) || Shown(GameManager.FirstMeetGrassTrans));
+        }
+
+        // ---- 12. the shadow background -------------------------------------------------------------
+
+        [Fact]
+        public void ShadowsShiftWithTheCameraAndAShadowKidAndCloudsPass()
+        {
+            StartGame();
+            YKShadowPlatform[] shadows = Object.FindObjectsOfType<YKShadowPlatform>();
+            float[] before = shadows.Select(s => s.transform.localPosition.x).ToArray();
+            float camX = Camera.main.transform.position.x;
+            JumpToNext();
+            Do("wait 2");
+            float shift = 0.15f * (Camera.main.transform.position.x - camX);
+            Assert.True(shift > 0.5f);
+            for (int i = 0; i < shadows.Length; i++)
+            {
+                Assert.InRange(shadows[i].transform.localPosition.x, before[i] - shift - 0.05f, before[i] - shift + 0.05f);
+            }
+
+            Do("wait 6");
+            YKShadowCloud cloud = Object.FindObjectOfType<YKShadowCloud>();
+            float cloudX = cloud.transform.position.x;
+            Do("wait 1");
+            Assert.True(cloud.transform.position.x < cloudX - 1);
+
+            Do("wait 10");
+            YKShadowPlayer kid = Object.FindObjectOfType<YKShadowPlayer>();
+            float kidX = kid.transform.position.x;
+            Do("wait 2");
+            Assert.True(kid.transform.position.x > kidX + 2);
+        }
+    }
+}
