@@ -77,7 +77,6 @@ namespace UnityEngine
         public float volume = 1f;
         public bool loop;
         public bool playOnAwake = true;
-        public bool mute;
         float m_startTime = -1f;
 
         public bool isPlaying
@@ -99,7 +98,6 @@ namespace UnityEngine
 
         public void Play() { m_startTime = Time.s_time; }
         public void Stop() { m_startTime = -1f; }
-        public void Pause() { m_startTime = -1f; }
     }
 
     public class Sprite : Object
@@ -124,8 +122,6 @@ namespace UnityEngine
     {
         public Sprite sprite;
         public Color color = Color.white;
-        public bool flipX;
-        public bool flipY;
     }
 
     // Keeps its parameters; plays nothing.
@@ -134,7 +130,6 @@ namespace UnityEngine
         readonly Dictionary<string, object> m_parameters = new Dictionary<string, object>();
 
         public void SetBool(string name, bool value) { m_parameters[name] = value; }
-        public bool GetBool(string name) { return m_parameters.TryGetValue(name, out object v) && v is bool b && b; }
     }
 
     // Kept in a JSON file so that a save outlives the process: the file named by the environment
@@ -170,9 +165,6 @@ namespace UnityEngine
         public static bool HasKey(string key) { return Values.ContainsKey(key); }
         public static string GetString(string key, string defaultValue = "") { return Values.TryGetValue(key, out string v) ? v : defaultValue; }
         public static void SetString(string key, string value) { Values[key] = value; Save(); }
-        public static int GetInt(string key, int defaultValue = 0) { return Values.TryGetValue(key, out string v) && int.TryParse(v, out int i) ? i : defaultValue; }
-        public static void SetInt(string key, int value) { SetString(key, value.ToString()); }
-        public static void DeleteKey(string key) { Values.Remove(key); Save(); }
         public static void DeleteAll() { Values.Clear(); Save(); }
     }
 

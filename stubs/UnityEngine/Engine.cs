@@ -116,7 +116,6 @@ namespace UnityEngine
             RunCoroutines(CoroutineState.Phase.Update);
             RunInvokes();
             CallAll("LateUpdate");
-            RunCoroutines(CoroutineState.Phase.EndOfFrame);
             RunDestroys();
             if (s_pendingScene != null)
             {
@@ -519,24 +518,6 @@ namespace UnityEngine
             return state.Handle;
         }
 
-        internal static void StopCoroutine(Coroutine handle)
-        {
-            if (handle != null)
-            {
-                handle.m_state.Done = true;
-                s_coroutines.Remove(handle.m_state);
-            }
-        }
-
-        internal static void StopCoroutines(MonoBehaviour owner)
-        {
-            foreach (CoroutineState s in s_coroutines.FindAll(s => s.Owner == owner))
-            {
-                s.Done = true;
-            }
-            s_coroutines.RemoveAll(s => s.Owner == owner);
-        }
-
         static void RunCoroutines(CoroutineState.Phase phase)
         {
             foreach (CoroutineState s in s_coroutines.ToArray())
@@ -552,16 +533,6 @@ namespace UnityEngine
         internal static void Invoke(MonoBehaviour owner, string method, float delay)
         {
             s_invokes.Add(new InvokeTimer { Owner = owner, Method = method, Due = Time.s_time + delay });
-        }
-
-        internal static void CancelInvoke(MonoBehaviour owner, string method)
-        {
-            s_invokes.RemoveAll(i => i.Owner == owner && (method == null || i.Method == method));
-        }
-
-        internal static bool IsInvoking(MonoBehaviour owner, string method)
-        {
-            return s_invokes.Exists(i => i.Owner == owner && i.Method == method);
         }
 
         static void RunInvokes()
@@ -587,7 +558,7 @@ namespace UnityEngine
 
         internal class CoroutineState
         {
-            public enum Phase { Update, Fixed, EndOfFrame }
+            public enum Phase { Update, Fixed }
 
             public readonly MonoBehaviour Owner;
             public readonly Coroutine Handle;
@@ -609,10 +580,6 @@ namespace UnityEngine
                 if (m_wait is WaitForFixedUpdate)
                 {
                     return phase == Phase.Fixed;
-                }
-                if (m_wait is WaitForEndOfFrame)
-                {
-                    return phase == Phase.EndOfFrame;
                 }
                 if (phase != Phase.Update)
                 {
@@ -691,8 +658,6 @@ namespace UnityEngine
 
     public sealed class WaitForFixedUpdate : YieldInstruction { }
 
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
-
     public static class Time
     {
         internal static int s_frameCount;
@@ -708,10 +673,7 @@ namespace UnityEngine
 
         // Inside FixedUpdate and physics, deltaTime is the fixed step, as in Unity.
         public static float deltaTime { get { return s_inFixedStep ? fixedDeltaTime : s_deltaTime; } }
-        public static float unscaledDeltaTime { get { return s_unscaledDeltaTime; } }
         public static float time { get { return s_inFixedStep ? s_fixedTime : s_time; } }
-        public static float unscaledTime { get { return s_unscaledTime; } }
-        public static float fixedTime { get { return s_fixedTime; } }
         public static int frameCount { get { return s_frameCount; } }
 
         internal static void Reset()
@@ -797,7 +759,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) { Console.Error.WriteLine(message); }
-        public static void LogWarning(object message) { Console.Error.WriteLine("Warning: " + message); }
         public static void LogError(object message) { Console.Error.WriteLine("Error: " + message); }
     }
 }

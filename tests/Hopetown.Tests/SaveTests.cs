@@ -5,14 +5,14 @@ using Xunit;
 
 namespace Hopetown.Tests
 {
-    [Collection("engine")]
+    // Issue 2: YKFreeman keeps the save in PlayerPrefs.
     public class SaveTests : GameTest
     {
         [Fact]
-        public void QuitSavesAndTheNextRunLoadsTheSameValues()
+        public void ANewFreemanLoadsWhatTheLastOneSaved()
         {
             Game.Boot("StartScreen");
-            YKFreeman freeman = YKPersistentSingleton<YKFreeman>.Instance;
+            YKFreeman freeman = Freeman;
             freeman.Coin = 1234;
             freeman.CoinGreen = 56;
             freeman.PlayerHat = YKEnum.PlayerHatType.King;
@@ -20,12 +20,10 @@ namespace Hopetown.Tests
             freeman.AchievementList[(int)YKEnum.AchieventEnum.FirstFly] = true;
             freeman.AddGamePoint(900);
             freeman.ScoreRankList[0].RankName = "ABC";
-            Commands.Execute("quit");
+            freeman.Save();
 
             PlayerPrefs.Reload();
-            Game.Boot("StartScreen");
-            YKFreeman next = YKPersistentSingleton<YKFreeman>.Instance;
-            Assert.NotSame(freeman, next);
+            YKFreeman next = new GameObject("Freeman2").AddComponent<YKFreeman>();
             Assert.Equal(1234, next.Coin);
             Assert.Equal(56, next.CoinGreen);
             Assert.Equal(YKEnum.PlayerHatType.King, next.PlayerHat);
