@@ -159,6 +159,24 @@ namespace Hopetown.Host
             return "no active input field";
         }
 
+        // A text faded out (its colour or a CanvasGroup above it at alpha 0) is not on the screen.
+        static bool Visible(Text text)
+        {
+            if (text.color.a < 0.01f)
+            {
+                return false;
+            }
+            for (Transform t = text.transform; t != null; t = t.parent)
+            {
+                CanvasGroup group = t.GetComponent<CanvasGroup>();
+                if (group != null && group.alpha < 0.01f)
+                {
+                    return false;
+                }
+            }
+            return true;
+        }
+
         /// <summary>The screen in words: scene, score, coins, lives, player, weather, panels, texts.</summary>
         public static string Show()
         {
@@ -206,7 +224,7 @@ namespace Hopetown.Host
             sb.AppendLine("open: " + (panels.Count > 0 ? string.Join(", ", panels) : "-"));
             foreach (Text text in UnityEngine.Object.FindObjectsOfType<Text>())
             {
-                if (text.isActiveAndEnabled && !string.IsNullOrEmpty(text.text))
+                if (text.isActiveAndEnabled && !string.IsNullOrEmpty(text.text) && Visible(text))
                 {
                     sb.AppendLine("  " + Scenes.PathOf(text.transform) + ": " + text.text.Replace("\n", " | "));
                 }

@@ -170,7 +170,7 @@ namespace Hopetown.Host
             gui.BoxCollection = Ui(canvas, "BoxCollection", 440, -800).transform;
             for (int i = 0; i < 5; i++)
             {
-                Ui(gui.BoxCollection, "Box" + i, 0, 0, typeof(Image)).GetComponent<Image>().color = new Color(1, 1, 1, 0);
+                Ui(gui.BoxCollection, "Box" + i, 0, 0, typeof(Image));
             }
             Ui(gui.BoxCollection, "Arrow", 0, 0, typeof(Image));
 
