@@ -135,7 +135,7 @@ namespace UnityEngine
         }
 
         /// <summary>Sends a message to every live behaviour that has it, as Unity does on quit or pause.</summary>
-        public static void Broadcast(string method, params object[] args)
+        internal static void Broadcast(string method, params object[] args)
         {
             foreach (Component c in s_components.ToArray())
             {
@@ -464,7 +464,7 @@ namespace UnityEngine
         }
 
         /// <summary>Sends a message to the active, awoken behaviours of one object (collisions, triggers).</summary>
-        public static void SendMessage(GameObject go, string method, object arg)
+        internal static void SendMessage(GameObject go, string method, object arg)
         {
             if (go == null || !go.activeInHierarchy)
             {
