@@ -29,12 +29,12 @@ namespace Hopetown.Host
                         Engine.Run(Number(words, 1));
                         return "";
                     case "press":
-                        Touch(Point(words));
+                        s_touch = Point(words);
                         Input.Press(Screen(s_touch));
                         Engine.Step();
                         return "";
                     case "drag":
-                        Touch(Point(words));
+                        s_touch = Point(words);
                         Input.Move(Screen(s_touch));
                         Engine.Step();
                         return "";
@@ -49,7 +49,7 @@ namespace Hopetown.Host
                         Engine.Step();
                         return "";
                     case "tap":
-                        Touch(Point(words));
+                        s_touch = Point(words);
                         Input.Press(Screen(s_touch));
                         Engine.Step();
                         Input.Release();
@@ -80,8 +80,6 @@ namespace Hopetown.Host
         }
 
         static Vector3 Point(string[] words) { return new Vector3(Number(words, 1), Number(words, 2), 0); }
-
-        static void Touch(Vector3 world) { s_touch = world; }
 
         // The touch's world point seen by the main camera, in screen pixels.
         static Vector3 Screen(Vector3 world)

@@ -88,10 +88,8 @@ namespace UnityEngine
         public static void Step()
         {
             Time.s_frameCount++;
-            Time.s_unscaledDeltaTime = FrameTime;
             Time.s_deltaTime = FrameTime * Time.timeScale;
             Time.s_time += Time.s_deltaTime;
-            Time.s_unscaledTime += FrameTime;
 
             RunStarts();
             s_fixedAccumulator += Time.s_deltaTime;
@@ -571,7 +569,7 @@ namespace UnityEngine
             public CoroutineState(MonoBehaviour owner, IEnumerator routine)
             {
                 Owner = owner;
-                Handle = new Coroutine(this);
+                Handle = new Coroutine();
                 m_stack.Push(routine);
             }
 
@@ -588,10 +586,6 @@ namespace UnityEngine
                 if (m_wait is WaitForSeconds)
                 {
                     return Time.s_time + 1e-5f >= m_readyTime;
-                }
-                if (m_wait is Coroutine c)
-                {
-                    return c.m_state.Done;
                 }
                 return Time.frameCount >= m_readyFrame;
             }
@@ -644,8 +638,7 @@ namespace UnityEngine
 
     public sealed class Coroutine
     {
-        internal readonly Engine.CoroutineState m_state;
-        internal Coroutine(Engine.CoroutineState state) { m_state = state; }
+        internal Coroutine() { }
     }
 
     public class YieldInstruction { }
@@ -662,9 +655,7 @@ namespace UnityEngine
     {
         internal static int s_frameCount;
         internal static float s_deltaTime;
-        internal static float s_unscaledDeltaTime;
         internal static float s_time;
-        internal static float s_unscaledTime;
         internal static float s_fixedTime;
         internal static bool s_inFixedStep;
 
@@ -680,9 +671,7 @@ namespace UnityEngine
         {
             s_frameCount = 0;
             s_deltaTime = 0;
-            s_unscaledDeltaTime = 0;
             s_time = 0;
-            s_unscaledTime = 0;
             s_fixedTime = 0;
             timeScale = 1f;
             fixedDeltaTime = 0.02f;

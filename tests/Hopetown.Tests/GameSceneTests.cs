@@ -1,4 +1,3 @@
-using System.Globalization;
 using System.Linq;
 using Hopetown.Host;
 using UnityEngine;
@@ -10,30 +9,7 @@ namespace Hopetown.Tests
     // Issue 5: the game scene (Scene1) as a player meets it.
     public class GameSceneTests : GameTest
     {
-        static string F(float v) { return v.ToString("F3", CultureInfo.InvariantCulture); }
-
         static YKPlatform Platform(int index) { return GameManager.SelectPlatform(index); }
-
-        // The hold that lands the standing player on the middle of the target's top: the game's jump
-        // (YKPlayerController.velocityFunction) followed down to the target's height.
-        static float HoldToLand(YKPlatform target)
-        {
-            Vector3 from = GameManager.Player.transform.position;
-            Vector3 to = target.GetPlatformCenter();
-            float scale = GameManager.Player.GetComponent<Rigidbody2D>().gravityScale;
-            float g = -Physics2D.gravity.y * scale;
-            float lo = 0.05f, hi = 1.5f;
-            for (int i = 0; i < 30; i++)
-            {
-                float hold = (lo + hi) / 2;
-                float vy = 13.6f * (1 + hold);
-                float vx = (YKCameraController.CameraBoundsWidth - 1) * hold / 1.5f * 10 * scale / 2 / vy;
-                float disc = vy * vy - 2 * g * (to.y + 0.5f - from.y);
-                float reach = disc < 0 ? float.MinValue : vx * (vy + Mathf.Sqrt(disc)) / g;
-                if (reach < to.x - from.x) lo = hold; else hi = hold;
-            }
-            return (lo + hi) / 2 + 1f / 60; // the press frame itself does not count
-        }
 
         // Hops onto the next platform and waits until the player is on it (or 3 s).
         static void Hop()

@@ -58,11 +58,33 @@ namespace Hopetown.Tests
             return Mathf.Clamp(dx * 1.5f / (YKCameraController.CameraBoundsWidth - 1f), 0.05f, 1.5f);
         }
 
+        protected static string F(float v) { return v.ToString("F3", CultureInfo.InvariantCulture); }
+
+        // The hold that lands the standing player on the middle of the target's top: the game's jump
+        // (YKPlayerController.velocityFunction) followed down to the target's height.
+        protected static float HoldToLand(YKPlatform target)
+        {
+            Vector3 from = GameManager.Player.transform.position;
+            Vector3 to = target.GetPlatformCenter();
+            float scale = GameManager.Player.GetComponent<Rigidbody2D>().gravityScale;
+            float g = -Physics2D.gravity.y * scale;
+            float lo = 0.05f, hi = 1.5f;
+            for (int i = 0; i < 30; i++)
+            {
+                float hold = (lo + hi) / 2;
+                float vy = 13.6f * (1 + hold);
+                float vx = (YKCameraController.CameraBoundsWidth - 1) * hold / 1.5f * 10 * scale / 2 / vy;
+                float disc = vy * vy - 2 * g * (to.y + 0.5f - from.y);
+                float reach = disc < 0 ? float.MinValue : vx * (vy + Mathf.Sqrt(disc)) / g;
+                if (reach < to.x - from.x) lo = hold; else hi = hold;
+            }
+            return (lo + hi) / 2 + 1f / 60; // the press frame itself does not count
+        }
+
         /// <summary>Jumps to the centre of the next platform and lets the landing settle.</summary>
         protected static void JumpToNext()
         {
-            float hold = HoldFor(GameManager.NextPlatform.GetPlatformCenter().x);
-            Do("hold " + hold.ToString("F3", CultureInfo.InvariantCulture));
+            Do("hold " + F(HoldFor(GameManager.NextPlatform.GetPlatformCenter().x)));
             Do("wait 2");
         }
     }

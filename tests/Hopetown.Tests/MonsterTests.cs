@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -12,8 +11,6 @@ namespace Hopetown.Tests
     // prefabs placed on a platform ahead the way YKPlatform's Create* methods place them.
     public class MonsterTests : GameTest
     {
-        static string F(float v) { return v.ToString("F2", CultureInfo.InvariantCulture); }
-
         /// <summary>A copy of the game's prefab at that height above the platform's centre.</summary>
         static T Put<T>(T prefab, YKPlatform platform, float height) where T : Component
         {
