@@ -137,7 +137,7 @@ namespace Hopetown.Host
             }
             catch (TargetInvocationException e)
             {
-                System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+                Engine.LogException(e.InnerException); // as Unity logs a throwing onClick, and goes on
             }
             Engine.Step();
             return "";

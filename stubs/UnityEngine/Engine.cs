@@ -455,7 +455,8 @@ namespace UnityEngine
         /// <summary>Exceptions thrown by scripts since the last Reset (Unity logs them and goes on).</summary>
         public static readonly List<Exception> Errors = new List<Exception>();
 
-        internal static void LogException(Exception e)
+        /// <summary>Logs a script's exception and keeps it in Errors (the host's button presses too).</summary>
+        public static void LogException(Exception e)
         {
             Errors.Add(e);
             Debug.LogError(e.ToString());

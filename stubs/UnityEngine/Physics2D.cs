@@ -453,7 +453,8 @@ namespace UnityEngine
             }
         }
 
-        // Zeroes a dynamic body's velocity along the normal when it heads into the other collider.
+        // Zeroes a dynamic body's velocity along the normal when it heads into the other collider; the
+        // contact's friction (0.4, a collider's default) takes up to 0.4 times that speed off the sliding.
         static void StopInto(Rigidbody2D body, bool dynamic, Vector2 n, bool axisY)
         {
             if (!dynamic)
@@ -465,15 +466,22 @@ namespace UnityEngine
             {
                 if (axisY)
                 {
+                    v.x = Slow(v.x, Friction * Math.Abs(v.y));
                     v.y = 0;
                 }
                 else
                 {
+                    v.y = Slow(v.y, Friction * Math.Abs(v.x));
                     v.x = 0;
                 }
                 body.velocity = v;
             }
         }
+
+        const float Friction = 0.4f;
+
+        // A speed brought toward zero by at most the given amount.
+        static float Slow(float speed, float by) { return Math.Sign(speed) * Math.Max(Math.Abs(speed) - by, 0); }
 
         static void Send(Contact c, Phase phase)
         {

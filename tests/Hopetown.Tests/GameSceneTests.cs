@@ -133,6 +133,27 @@ namespace Hopetown.Tests
             Assert.Equal(y - 2, path.transform.position.y, 1);
         }
 
+        // 3. Issue 10: the kid who lands on a moving platform stays on it (the contact's friction) and hops on (seed 43).
+        [Fact]
+        public void TheKidStaysOnAMovingPlatformAndHopsOnFromIt()
+        {
+            UnityEngine.Random.InitState(43);
+            StartGame();
+            Hop();
+            Hop();
+            YKPlatform path = GameManager.NextPlatform;
+            Do("wait 2"); // up and waiting there
+            Assert.True(path.hasAnimation);
+            Hop();
+            Assert.Same(path, GameManager.CurrentPlatform);
+            Do("wait 2");
+            Assert.True(GameManager.Player.CheckInPos2Pos(path));
+            Assert.Equal(path.GetPlatformCenter().y + 0.5f, GameManager.Player.transform.position.y, 0);
+            int index = GameManager.CurrentPlatformIndex;
+            Hop();
+            Assert.Equal(index + 1, GameManager.CurrentPlatformIndex);
+        }
+
         // 3. A cracked platform (type10-12) shakes, then falls with the player on it (seed 20, hard).
         [Fact]
         public void ACrackedPlatformShakesThenFallsWithThePlayer()
@@ -253,6 +274,20 @@ namespace Hopetown.Tests
             Do("click YKGameManager.GoToMainScreen");
             Do("wait 1");
             Assert.Equal("MainScreen", SceneManager.GetActiveScene().name);
+        }
+
+        // 5. Issue 11: a result button clicked while the game runs throws in the script: logged, the game goes on.
+        [Fact]
+        public void AResultButtonClickedMidGameIsLoggedAndTheGameGoesOn()
+        {
+            StartGame();
+            YKScoreBox.Instance = null; // as in a new run: the panel never opened (an earlier test's stays set)
+            Do("click YKGameManager.GoToMainScreen");
+            Assert.IsType<System.NullReferenceException>(Engine.Errors.Single());
+            Engine.Errors.Clear();
+            Hop();
+            Assert.Equal("Scene1", SceneManager.GetActiveScene().name);
+            Assert.Equal(1, GameManager.CurrentPlatformIndex);
         }
 
         // 6. GamePause stops time mid-jump; a second one goes on from there.
