@@ -114,7 +114,10 @@ public class YKPushAch : MonoBehaviour
 		}
 
 		if (recordCout == 15 && !YKPersistentSingleton<YKFreeman>.Instance.AchievementList[22])
+		{
 			AchieventsList.Add(AchieventEnum.FirstGetHat);
+			YKPersistentSingleton<YKFreeman>.Instance.AchievementList[22] = true;
+		}
 
 		if (recordCout == 20)
 		{
@@ -129,7 +132,10 @@ public class YKPushAch : MonoBehaviour
 			}
 
 			if (getAllHat && !YKPersistentSingleton<YKFreeman>.Instance.AchievementList[7])
+			{
 				AchieventsList.Add(AchieventEnum.GetAllHat);
+				YKPersistentSingleton<YKFreeman>.Instance.AchievementList[7] = true;
+			}
 		}
 
 		achItem = Instantiate(achItemPerfab);

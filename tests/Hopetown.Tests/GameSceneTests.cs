@@ -238,13 +238,15 @@ namespace Hopetown.Tests
             Assert.Equal("ABC", Freeman.ScoreRankList[1].RankName);
         }
 
-        // 5. The result buttons: retry, green coins, one more chance, back to the main screen.
+        // 5. The result buttons: retry, green coins, one more chance, back to the main screen; the
+        // first-ads hint at the first game over only (issue 12).
         [Fact]
         public void TheResultButtonsRetryRewardGiveAChanceAndLeave()
         {
             StartGame();
             Hop();
             FallShort();
+            Assert.Equal(1, GameManager.FirstAdsAlertTrans.GetComponent<CanvasGroup>().alpha, 2);
             Do("click YKGameManager.Retry");
             Do("wait 1.5");
             string shown = Do("show");
@@ -254,6 +256,7 @@ namespace Hopetown.Tests
             Assert.Contains("player: Player(Clone)", shown);
 
             FallShort();
+            Assert.Equal(0, GameManager.FirstAdsAlertTrans.GetComponent<CanvasGroup>().alpha, 2);
             int green = Freeman.CoinGreen;
             Do("click YKGameManager.GoToHome");
             string added = Do("show").Split('\n').Single(l => l.Contains("CoinAdd/Text: +"));

@@ -88,6 +88,26 @@ namespace Hopetown.Tests
             Assert.Equal(0f, kid.GetChild(0).rotation.eulerAngles.z, 2);
         }
 
+        // Issue 13: a press while the home kid is in the air does nothing; after landing it hops again.
+        [Fact]
+        public void HomeKidDoesNotHopAgainInTheAirButDoesAfterLanding()
+        {
+            Game.Boot("HomeScreen");
+            Do("wait 1");
+            Transform kid = UnityEngine.Object.FindObjectOfType<YKTextPlayer>().transform;
+            float floor = kid.position.y;
+            Do("tap 0 0");
+            Do("wait 0.3");
+            Do("tap 0 0"); // in the air
+            Do("wait 0.3");
+            Assert.True(kid.position.y < floor + 2f, kid.position.y + " vs " + floor);
+            Do("wait 1");
+            Assert.Equal(floor, kid.position.y, 2);
+            Do("tap 0 0");
+            Do("wait 0.2");
+            Assert.True(kid.position.y > floor + 1f);
+        }
+
         [Fact]
         public void RankAndAchievementPagesOpenAndReturnMainPageBringsTheButtonsBack()
         {
@@ -183,6 +203,20 @@ namespace Hopetown.Tests
             Do("click Hat16/YKHatBox.TapSelect 16");
             Do("click YKMainScreen.Buy");
             Assert.True(Freeman.AchievementList[(int)AchieventEnum.GetAllHat]);
+        }
+
+        // Issue 13: a locked hat not for sale (too dear, or King and Leifen) shows its buy alert for 2 s.
+        [Fact]
+        public void ALockedHatNotForSaleShowsItsBuyAlertForTwoSeconds()
+        {
+            OpenMainScreen();
+            Do("click YKMainScreen.GoHatPage");
+            Do("click Hat15/YKHatBox.TapSelect 15"); // 50 gems, none owned
+            Do("click Hat3/YKHatBox.TapSelect 3"); // King is won, not sold
+            Assert.True(Shown(HatBox(15), "BuyAlert") && Shown(HatBox(3), "BuyAlert"));
+            Assert.DoesNotContain("BuyBox", Do("show"));
+            Do("wait 2.1");
+            Assert.False(Shown(HatBox(15), "BuyAlert") || Shown(HatBox(3), "BuyAlert"));
         }
 
         [Fact]
@@ -342,6 +376,28 @@ namespace Hopetown.Tests
             Do("wait 2.5");
             Assert.Contains("green: " + (1171 + int.Parse(added)), Do("show"));
             Assert.Equal(1, Freeman.OpenAdsGiftTime);
+        }
+
+        // Issue 13: the first gift on the shelf fades the gift hint in and out; later gifts do not.
+        [Fact]
+        public void TheFirstGiftOnTheShelfShowsTheGiftHintOnce()
+        {
+            Game.Boot("MainScreen");
+            Freeman.LastScreen = "Scene1";
+            Freeman.GetEnoughPoint = true;
+            UnityEngine.Random.InitState(16); // a gift comes
+            SceneManager.LoadScene("MainScreen");
+            Do("wait 2");
+            Assert.Equal(1f, Main.OpenGiftAlertTrans.GetComponent<CanvasGroup>().alpha);
+            Assert.True(Freeman.OpenGiftAlert);
+            Do("wait 3.5");
+            Assert.Equal(0f, Main.OpenGiftAlertTrans.GetComponent<CanvasGroup>().alpha);
+
+            UnityEngine.Random.InitState(16);
+            SceneManager.LoadScene("MainScreen");
+            Do("wait 2");
+            Assert.NotNull(Main.adsGift);
+            Assert.Equal(0f, Main.OpenGiftAlertTrans.GetComponent<CanvasGroup>().alpha);
         }
 
         [Fact]

@@ -114,6 +114,25 @@ namespace Hopetown.Tests
             Assert.Equal(new[] { "ach13", "ach14", "ach15" }, BannersDuring(10));
         }
 
+        // Issue 12: the 15th queues the FirstGetHat banner and records it: shown once, and counted.
+        [Fact]
+        public void TheFifteenthAchievementQueuesTheFirstGetHatBannerOnceAndRecordsIt()
+        {
+            StartGame();
+            foreach (int done in new[] { 0, 1, 2, 3, 4, 5, 6, 7, 8, 16, 17, 18, 19, 20 })
+            {
+                Freeman.AchievementList[done] = true;
+            }
+            Freeman.Coin = GameManager.StartCoin + 48;
+            GameManager.NextPlatform.ClearPlatform();
+            OnStand(GameManager.FlowerPerfab[1], GameManager.NextPlatform); // +2 red: 50
+
+            JumpToNext();
+            Assert.Equal(new[] { "ach9", "ach22" }, BannersDuring(10));
+            Assert.True(Freeman.AchievementList[(int)AchieventEnum.FirstGetHat]);
+            Assert.Equal(16, Freeman.AchievementList.Count(done => done));
+        }
+
         // ---- 2. hurts and the snow monster's shield ------------------------------------------------
 
         [Fact]
@@ -233,35 +252,52 @@ namespace Hopetown.Tests
 
         // ---- 6. BaDa -------------------------------------------------------------------------------
 
+        // Issue 12: the score never drops at lift-off (the landing just before the catch counts), and a
+        // second flight measures from its own start.
         [Fact]
         public void BaDaCarriesThePlayerAheadAndTheFlightScores()
         {
             UnityEngine.Random.InitState(274); // the next platform is one BaDa can pick the player up from
             StartGame();
-            YKPlatform next = GameManager.NextPlatform;
-            YKMonsterBaDa bada = Put(GameManager.MonsterBaDaPerfab, next, 2.5f);
-            bada.currentPlatform = next;
-            JumpToNext(); // through BaDa, then it catches the player on the platform
-            Assert.True(GameManager.IsFly);
-            Do("wait 2");
-            Assert.True(GameManager.ReallyFly);
-            Assert.Same(bada.transform, GameManager.Player.transform.parent.parent);
-            int points = GameManager.GamePoints;
-            float x = GameManager.Player.transform.position.x, y = bada.transform.position.y;
+            for (int flight = 0; flight < 2; flight++)
+            {
+                while (GameManager.NextPlatform.PlatformType > PlatformType.directTwo) // BaDa picks up from type1-3 only
+                {
+                    Do("hold " + F(HoldToLand(GameManager.NextPlatform)));
+                    Do("wait 2");
+                }
+                YKPlatform next = GameManager.NextPlatform;
+                YKMonsterBaDa bada = Put(GameManager.MonsterBaDaPerfab, next, 2.5f);
+                bada.currentPlatform = next;
+                Do("hold " + F(HoldToLand(next))); // through BaDa, then it catches the player on the platform
+                Do("wait 2");
+                Assert.True(GameManager.IsFly);
+                int landed = GameManager.GamePoints, points = landed;
+                float x = GameManager.Player.transform.position.x;
+                for (int i = 0; i < 20; i++) // the lift-off
+                {
+                    Do("wait 0.1");
+                    Assert.True(GameManager.GamePoints >= points);
+                    points = GameManager.GamePoints;
+                }
+                Assert.True(GameManager.ReallyFly);
+                Assert.Same(bada.transform, GameManager.Player.transform.parent.parent);
+                float y = bada.transform.position.y;
 
-            float camX = Camera.main.transform.position.x;
-            Do("press " + F(camX) + " 0");
-            Do("drag " + F(camX) + " 3");
-            Do("wait 0.2");
-            Assert.InRange(bada.transform.position.y, y + 2.5f, y + 3.5f);
-            Do("release");
+                float camX = Camera.main.transform.position.x;
+                Do("press " + F(camX) + " 0");
+                Do("drag " + F(camX) + " 3");
+                Do("wait 0.2");
+                Assert.InRange(bada.transform.position.y, y + 2.5f, y + 3.5f);
+                Do("release");
 
-            Do("wait 22"); // 15 s of flight, then down to a platform ahead
-            Assert.False(GameManager.IsFly);
-            Assert.True(GameManager.Player.CheckInPos2Pos(GameManager.CurrentPlatform));
-            Assert.True(GameManager.CurrentPlatformIndex > 10);
-            float flown = GameManager.Player.transform.position.x - x;
-            Assert.InRange(GameManager.GamePoints - points, (int)(flown * 100) - 300, (int)(flown * 100) + 300);
+                Do("wait 22"); // 15 s of flight, then down to a platform ahead
+                Assert.False(GameManager.IsFly);
+                Assert.True(GameManager.Player.CheckInPos2Pos(GameManager.CurrentPlatform));
+                Assert.True(GameManager.CurrentPlatformIndex > 10);
+                float flown = GameManager.Player.transform.position.x - x;
+                Assert.InRange(GameManager.GamePoints - landed, (int)(flown * 100) - 300, (int)(flown * 100) + 300);
+            }
             Assert.True(Freeman.AchievementList[(int)AchieventEnum.FirstFly]);
             Assert.True(Freeman.FirstFlyTeach);
         }
@@ -367,7 +403,7 @@ namespace Hopetown.Tests
             Assert.Contains("Canvas/CoinGreen: " + added, Do("show"));
             Assert.True(Shown(GameManager.OpenGiftAlertTrans) && Freeman.OpenGiftAlert); // the first-time hint
 
-            Do("drag 0 0"); // the next touch lands elsewhere
+            Assert.True(GameManager.AdsGift == null); // gone after its fade (issue 12): a press there is a jump
             JumpToNext();
             Assert.Equal(1, GameManager.CurrentPlatformIndex);
         }

@@ -23,6 +23,7 @@ public class YKAdsGift : MonoBehaviour
             YKPersistentSingleton<YKFreeman>.Instance.OpenAdsGiftTime++;
             YKGUIManager.Instance.ShowAdsAddToDisappear(Random.Range(10, 21), c_fShowCoinDuration);
             StartCoroutine(YKFade.FadeSprite(GetComponent<SpriteRenderer>(), c_fShowCoinDuration, new Color(1, 1, 1, 0)));
+            Destroy(gameObject, c_fShowCoinDuration); // gone after its fade: a later press there is an ordinary one
 
             if (!InHome && !YKPersistentSingleton<YKFreeman>.Instance.OpenGiftAlert)
             {
@@ -32,7 +33,7 @@ public class YKAdsGift : MonoBehaviour
 
         if (!InHome)
         {
-            StartCoroutine(WaitRecoverGame());
+            YKGameManager.Instance.StartCoroutine(WaitRecoverGame()); // outlives the box
         }
     }
 

@@ -291,6 +291,8 @@ public class YKMainScreen : MonoBehaviour
                     adsGift = Instantiate(AdsGiftPerfab, Vector3.zero, Quaternion.identity) as YKAdsGift;
                     adsGift.InHome = true;
                     adsGift.transform.position = child.GetChild(0).transform.position;
+                    if (!YKPersistentSingleton<YKFreeman>.Instance.OpenGiftAlert)
+                        StartCoroutine(OpenGiftAlertTransAlert());
                 }
             }
         }

@@ -24,6 +24,7 @@ public class YKTextPlayer : MonoBehaviour
         {
             m_bJumping = true;
             m_bStartJump = false;
+            m_bOnGrounded = false;
             m_pRig2D.constraints = RigidbodyConstraints2D.FreezeRotation;
             m_pRig2D.velocity = new Vector2(6, 10f);
             StartCoroutine(Rot(10f / (gravity)));

@@ -88,6 +88,10 @@ public class YKHatBox : MonoBehaviour {
 			{
 				YKMainScreen.Instance.ShowBuyBox(coinCost,coinGreenCost,coinGemCost, index,this);
 			}
+			else
+			{
+				StartCoroutine(ShowAlertBuyBox());
+			}
 		}
 		else
 		{

@@ -370,7 +370,8 @@ public class YKGameManager : MonoBehaviour
 
     public void FirstAdsAlertMethod()
     {
-        StartCoroutine(FirstAdsAlert());
+        if (!YKPersistentSingleton<YKFreeman>.Instance.FirstAdsAlert)
+            StartCoroutine(FirstAdsAlert());
     }
 
     IEnumerator FirstTapJump()

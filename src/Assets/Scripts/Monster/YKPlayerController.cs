@@ -254,6 +254,7 @@ public class YKPlayerController : MonoBehaviour
     {
 		badaFly.GetComponent<YKMonsterBaDa>().FinishFly = true;
         YKGameManager.Instance.ReallyFly = false;
+        YKGameManager.Instance.HasStartPointPos = false;
         YKGameManager.Instance.IsFly = false;
         YKGameManager.Instance.WaitFly = false;
         YKGameManager.Instance.StartCatch =false;
@@ -333,6 +334,7 @@ public class YKPlayerController : MonoBehaviour
             if(!YKGameManager.Instance.HasStartPointPos)
             {
                 flyStartPointPos = badaFly.position;
+                startGamePoint = YKGameManager.Instance.GamePoints;
                 YKGameManager.Instance.HasStartPointPos = true;
             }
 
