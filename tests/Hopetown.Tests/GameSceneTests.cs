@@ -22,6 +22,16 @@ namespace Hopetown.Tests
             }
         }
 
+        // Seed 43: two hops, and the platform ahead is a path platform (type13), set moving by the landing.
+        static YKPlatform PathPlatformAhead()
+        {
+            UnityEngine.Random.InitState(43);
+            StartGame();
+            Hop();
+            Hop();
+            return GameManager.NextPlatform;
+        }
+
         // A jump that falls short, into the gap before the next platform; waits for its end.
         static void FallShort()
         {
@@ -118,11 +128,7 @@ namespace Hopetown.Tests
         [Fact]
         public void APathPlatformMovesUpAndDown()
         {
-            UnityEngine.Random.InitState(43);
-            StartGame();
-            Hop();
-            Hop();
-            YKPlatform path = GameManager.NextPlatform;
+            YKPlatform path = PathPlatformAhead();
             Assert.True(path.PlatformType >= YKEnum.PlatformType.type13);
             float y = path.transform.position.y;
             Do("wait 3");
@@ -137,11 +143,7 @@ namespace Hopetown.Tests
         [Fact]
         public void TheKidStaysOnAMovingPlatformAndHopsOnFromIt()
         {
-            UnityEngine.Random.InitState(43);
-            StartGame();
-            Hop();
-            Hop();
-            YKPlatform path = GameManager.NextPlatform;
+            YKPlatform path = PathPlatformAhead();
             Do("wait 2"); // up and waiting there
             Assert.True(path.hasAnimation);
             Hop();
