@@ -240,6 +240,21 @@ namespace Hopetown.Tests
             Assert.Equal("ABC", Freeman.ScoreRankList[1].RankName);
         }
 
+        // 4b. A near miss (issue 16): a hop that comes down inside the next platform's corner, short of
+        // the part the game counts, finds no top there: the kid falls and the game ends.
+        [Fact]
+        public void ANearMissFallsAndEndsTheGame()
+        {
+            UnityEngine.Random.InitState(7);
+            StartGame();
+            YKPlatform next = GameManager.NextPlatform;
+            Do("hold " + F(HoldToLand(next, next.conerLeftWidth / 2 - (next.GetPlatformCenter().x - next.transform.GetChild(0).position.x))));
+            Do("wait 4");
+            string shown = Do("show");
+            Assert.Contains("lives: 0", shown);
+            Assert.Contains("open: HiddenBoxRoom", shown);
+        }
+
         // 5. The result buttons: retry, green coins, one more chance, back to the main screen; the
         // first-ads hint at the first game over only (issue 12).
         [Fact]

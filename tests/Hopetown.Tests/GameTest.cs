@@ -60,12 +60,12 @@ namespace Hopetown.Tests
 
         protected static string F(float v) { return v.ToString("F3", CultureInfo.InvariantCulture); }
 
-        // The hold that lands the standing player on the middle of the target's top: the game's jump
-        // (YKPlayerController.velocityFunction) followed down to the target's height.
-        protected static float HoldToLand(YKPlatform target)
+        // The hold that lands the standing player on the middle of the target's top (or dx from it): the
+        // game's jump (YKPlayerController.velocityFunction) followed down to the target's height.
+        protected static float HoldToLand(YKPlatform target, float dx = 0)
         {
             Vector3 from = GameManager.Player.transform.position;
-            Vector3 to = target.GetPlatformCenter();
+            Vector3 to = target.GetPlatformCenter() + new Vector3(dx, 0, 0);
             float scale = GameManager.Player.GetComponent<Rigidbody2D>().gravityScale;
             float g = -Physics2D.gravity.y * scale;
             float lo = 0.05f, hi = 1.5f;

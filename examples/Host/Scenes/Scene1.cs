@@ -319,7 +319,9 @@ namespace Hopetown.Host
         static YKPlatform Platform(int type, float width)
         {
             GameObject go = Prefab("Platform" + (type + 1), PlatformLayer, true, "Platform");
-            Box(go, width, 1f, false, -0.5f);
+            // The solid top holds the kid's centre (radius 0.5) only where CheckInPos2Pos counts a landing.
+            float coner = type < 6 ? 0.2f : 0.1f;
+            Box(go, width - 2 * (coner + 0.5f), 1f, false, -0.5f);
             go.AddComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
             Scenes.Node(go.transform, "LeftEnd", new Vector3(-width / 2, 0, 0));
             Scenes.Node(go.transform, "RightEnd", new Vector3(width / 2, 0, 0));
@@ -339,7 +341,7 @@ namespace Hopetown.Host
             }
             YKPlatform platform = go.AddComponent<YKPlatform>();
             platform.PlatformType = (PlatformType)type;
-            platform.conerLeftWidth = platform.conerRightWidth = type < 6 ? 0.2f : 0.1f;
+            platform.conerLeftWidth = platform.conerRightWidth = coner;
             platform.sunSprite = go.GetComponent<SpriteRenderer>().sprite;
             platform.snowSprite = Scenes.Blank(go.name + "Snow");
             return platform;
