@@ -277,6 +277,7 @@ public class YKShadowManager : MonoBehaviour
 		{
 			int randType = Random.Range(0, ShadowPlatformsPerfab.Length);
 			tempPlatform = Instantiate(ShadowPlatformsPerfab[randType]);
+			tempPlatform.typeIndex = randType;
 			tempPlatform.transform.SetParent(YKGameManager.Instance.Background);
 			tempPlatform.transform.localPosition = new Vector3(-WorldDistanceToLocalDistance(YKCameraController.CameraBoundsWidth / 2 + 1), -WorldDistanceToLocalDistance(YKCameraController.CameraBoundsHeight / 2, false), -10);
 			tempPlatform.targetPos = tempPlatform.transform.localPosition;

@@ -233,7 +233,7 @@ public class YKPlatform : MonoBehaviour
 
     }
     public void CreateMonsterFly() {
-        if (HasMonster || YKGameManager.Instance.HasMonsterFly || YKGameManager.Instance.UseMonsterFly) {
+        if (!(HasMonster || YKGameManager.Instance.HasMonsterFly || YKGameManager.Instance.UseMonsterFly)) {
             if (YKMath.Chance(0.1f) && (this.PlatformType == YKEnum.PlatformType.type1 || this.PlatformType == YKEnum.PlatformType.type2) && YKGameManager.Instance.GameState >= YKEnum.GameState.tutorial) {
                 HasMonsterFly = true;
                 YKGameManager.Instance.HasMonsterFly = true;
@@ -305,6 +305,9 @@ public class YKPlatform : MonoBehaviour
                     }
                 }
                 int codeLabNum = codelab.childCount - trueCount;
+                if (codeLabNum <= 0) {
+                    return;
+                }
                 int order = Random.Range(0, codeLabNum);
                 int indexCount = 0;
                 int realIndex = 0;
@@ -420,6 +423,7 @@ public class YKPlatform : MonoBehaviour
                     YKPlatformFlower flower = Object.Instantiate(YKGameManager.Instance.FlowerPerfab[type]);
                     flower.transform.SetParent(result);
                     flower.transform.localPosition = Vector3.zero;
+                    flowerStandPos[i] = true;
                 }
             }
             else {
@@ -427,11 +431,12 @@ public class YKPlatform : MonoBehaviour
                 if (codeLab.childCount == 1) {
                     count = 1;
                 }
+                count = Mathf.Min(count, flowerStandPos.GetRange(0, codeLab.childCount).FindAll(t => !t).Count);
                 int index = 0;
                 int lastOne = -1;
                 while (index < count) {
                     int order = Random.Range(0, codeLab.childCount);
-                    if (order == lastOne) {
+                    if (order == lastOne || flowerStandPos[order]) {
                         continue;
                     }
                     lastOne = order;

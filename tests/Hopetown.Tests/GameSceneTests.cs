@@ -22,10 +22,10 @@ namespace Hopetown.Tests
             }
         }
 
-        // Seed 43: two hops, and the platform ahead is a path platform (type13), set moving by the landing.
+        // Seed 8: two hops, and the platform ahead is a path platform (type13), set moving by the landing.
         static YKPlatform PathPlatformAhead()
         {
-            UnityEngine.Random.InitState(43);
+            UnityEngine.Random.InitState(8);
             StartGame();
             Hop();
             Hop();
@@ -49,6 +49,8 @@ namespace Hopetown.Tests
             float viewX = Camera.main.transform.position.x;
             int lastAhead = GameManager.createPlatformIndex;
             YKPlatform target = GameManager.NextPlatform;
+            YKGUIManager.Instance.IsRefresh = false; // as when Unity starts the GUI before the game (issue 20)
+            Do("wait 0.1");
 
             Hop();
             Assert.Same(target, GameManager.CurrentPlatform);
@@ -111,11 +113,11 @@ namespace Hopetown.Tests
             }
         }
 
-        // 3. After a landing the platform ahead may rise or sink (seed 47: it sinks).
+        // 3. After a landing the platform ahead may rise or sink (seed 31: it sinks).
         [Fact]
         public void ThePlatformAheadMayRiseOrSink()
         {
-            UnityEngine.Random.InitState(47);
+            UnityEngine.Random.InitState(31);
             StartGame();
             Hop();
             YKPlatform ahead = GameManager.NextPlatform;
@@ -124,7 +126,7 @@ namespace Hopetown.Tests
             Assert.InRange(Mathf.Abs(ahead.transform.position.y - y), 0.3f, 1f);
         }
 
-        // 3. A path platform (type13-15) ahead moves up, back and down, pausing at each stop (seed 43).
+        // 3. A path platform (type13-15) ahead moves up, back and down, pausing at each stop (seed 8).
         [Fact]
         public void APathPlatformMovesUpAndDown()
         {
@@ -139,7 +141,7 @@ namespace Hopetown.Tests
             Assert.Equal(y - 2, path.transform.position.y, 1);
         }
 
-        // 3. Issue 10: the kid who lands on a moving platform stays on it (the contact's friction) and hops on (seed 43).
+        // 3. Issue 10: the kid who lands on a moving platform stays on it (the contact's friction) and hops on (seed 8).
         [Fact]
         public void TheKidStaysOnAMovingPlatformAndHopsOnFromIt()
         {
@@ -156,11 +158,11 @@ namespace Hopetown.Tests
             Assert.Equal(index + 1, GameManager.CurrentPlatformIndex);
         }
 
-        // 3. A cracked platform (type10-12) shakes, then falls with the player on it (seed 20, hard).
+        // 3. A cracked platform (type10-12) shakes, then falls with the player on it (seed 625, hard).
         [Fact]
         public void ACrackedPlatformShakesThenFallsWithThePlayer()
         {
-            UnityEngine.Random.InitState(20);
+            UnityEngine.Random.InitState(625);
             StartGame();
             GameManager.SetGamePoints(20000);
             for (int i = 0; i < 4; i++)
@@ -180,11 +182,11 @@ namespace Hopetown.Tests
             Assert.Contains("lives: 0", Do("show"));
         }
 
-        // 3. A balance platform (type7-9) lets go of the player after a moment (seed 52, hard).
+        // 3. A balance platform (type7-9) lets go of the player after a moment (seed 4, hard).
         [Fact]
         public void ABalancePlatformLetsGoOfThePlayer()
         {
-            UnityEngine.Random.InitState(52);
+            UnityEngine.Random.InitState(4);
             StartGame();
             GameManager.SetGamePoints(20000);
             for (int i = 0; i < 5; i++)
@@ -238,6 +240,50 @@ namespace Hopetown.Tests
             Assert.Contains("best: 5000", shown);
             Do("type ABCD");
             Assert.Equal("ABC", Freeman.ScoreRankList[1].RankName);
+        }
+
+        // 4. Issue 20: the rescue partner BaDa, owned and not yet used, carries a falling player back once.
+        [Fact]
+        public void BaDaOwnedRescuesAFallingPlayerOnce()
+        {
+            StartGame();
+            Freeman.HaveMonsters[(int)YKEnum.MonsterType.monsterBada] = 1;
+            YKPlatform start = GameManager.CurrentPlatform;
+            FallShort();
+            Do("wait 2"); // carried back, let go over the platform
+            Assert.Contains("lives: 1", Do("show"));
+            Assert.Same(start, GameManager.CurrentPlatform);
+            Assert.True(GameManager.Player.CheckInPos2Pos(start));
+
+            FallShort();
+            Assert.Contains("lives: 0", Do("show"));
+        }
+
+        // 4. Issue 20: no platform to stand on ahead (all path platforms), the first ones already gone: the
+        // second life starts on a new platform after the last (seed 17).
+        [Fact]
+        public void WithNoPlatformToStandOnAheadTheSecondLifeStartsOnANewOne()
+        {
+            UnityEngine.Random.InitState(17);
+            Game.Boot("MainScreen");
+            Freeman.HaveMonsters[(int)YKEnum.MonsterType.monsterCrab] = 1;
+            Do("wait 3");
+            Do("click YKMainScreen.GoAdventure");
+            Do("wait 3");
+            for (int i = 0; i < 4; i++)
+            {
+                Hop();
+            }
+            Assert.Null(Platform(0));
+            int last = GameManager.createPlatformIndex;
+            for (int i = GameManager.CurrentPlatformIndex + 1; i <= last; i++)
+            {
+                Assert.True(Platform(i).PlatformType >= YKEnum.PlatformType.type7);
+            }
+
+            FallShort();
+            Assert.Contains("on platform " + (last + 1) + " (type1)", Do("show"));
+            Assert.True(GameManager.Player.CheckInPos2Pos(GameManager.CurrentPlatform));
         }
 
         // 4b. A near miss (issue 16): a hop that comes down inside the next platform's corner, short of

@@ -86,6 +86,30 @@ namespace Hopetown.Tests
             Assert.True(red == null && green == null); // picked, they fade away
         }
 
+        // Issue 20: a stand holds one thing: flowers go around a grass collection and each other, and hurt
+        // grass around the flowers, whether the flowers came one here and there or on every stand.
+        [Fact]
+        public void FlowersGrassAndHurtsNeverShareAStand()
+        {
+            StartGame();
+            GameManager.SetGamePoints(42000); // very hard: grass collections on type5/6
+            Do("wait 0.1");
+            List<YKPlatform> platforms = new List<YKPlatform>();
+            for (int i = 0; i < 200; i++)
+            {
+                platforms.Add(Object.Instantiate(GameManager.PlatformPerfab[i % 2 * 4], new Vector3(i * 10, -100, 0), Quaternion.identity));
+            }
+            Do("wait 0.1");
+            foreach (YKPlatform platform in platforms)
+            {
+                Transform stands = platform.transform.GetChild(2);
+                for (int i = 0; i < stands.childCount; i++)
+                {
+                    Assert.InRange(stands.GetChild(i).childCount, 0, 1);
+                }
+            }
+        }
+
         // ---- 1 and 9. coin achievements, the banner queue, the hats at 15 and 20 -------------------
 
         [Fact]
@@ -196,19 +220,26 @@ namespace Hopetown.Tests
 
         // ---- 4. snails, flies and crabs ahead --------------------------------------------------------
 
+        // Snails once the game is hard (seed 1); a fly at any state, where no other monster is (seed 17, issue 20).
         [Fact]
         public void SnailsAndFliesAppearOnThePlatformsAheadOnceTheGameIsHard()
         {
-            UnityEngine.Random.InitState(274);
+            UnityEngine.Random.InitState(1);
             StartGame();
             GameManager.SetGamePoints(20000);
             JumpToNext();
             JumpToNext();
             Assert.Contains("state: hard", Do("show"));
             YKPlatform next = GameManager.NextPlatform;
-            float left = next.transform.GetChild(0).position.x, right = next.transform.GetChild(1).position.x;
-            Assert.InRange(Object.FindObjectOfType<YKMonsterSnail>().transform.position.x, left, right);
-            Assert.InRange(Object.FindObjectOfType<YKMonsterFly>().transform.position.x, left, right);
+            Assert.InRange(Object.FindObjectOfType<YKMonsterSnail>().transform.position.x, next.transform.GetChild(0).position.x, next.transform.GetChild(1).position.x);
+
+            UnityEngine.Random.InitState(17);
+            StartGame();
+            JumpToNext();
+            JumpToNext();
+            Assert.Contains("state: easy", Do("show"));
+            next = GameManager.NextPlatform;
+            Assert.InRange(Object.FindObjectOfType<YKMonsterFly>().transform.position.x, next.transform.GetChild(0).position.x, next.transform.GetChild(1).position.x);
         }
 
         [Fact]
@@ -257,7 +288,7 @@ namespace Hopetown.Tests
         [Fact]
         public void BaDaCarriesThePlayerAheadAndTheFlightScores()
         {
-            UnityEngine.Random.InitState(274); // the next platform is one BaDa can pick the player up from
+            UnityEngine.Random.InitState(1); // the next platform is one BaDa can pick the player up from
             StartGame();
             for (int flight = 0; flight < 2; flight++)
             {

@@ -302,7 +302,7 @@ public class YKMainScreen : MonoBehaviour
         if (Input.GetMouseButtonDown(0))
         {
             LayerMask layerMask = 1 << 16;
-            RaycastHit2D[] hit = Physics2D.RaycastAll(Camera.main.ScreenToWorldPoint(Input.mousePosition), Vector2.zero, (float)layerMask);
+            RaycastHit2D[] hit = Physics2D.RaycastAll(Camera.main.ScreenToWorldPoint(Input.mousePosition), Vector2.zero, Mathf.Infinity, layerMask);
             if (hit != null)
             {
                 for (int i = 0; i < hit.Length; i++)
@@ -374,6 +374,7 @@ public class YKMainScreen : MonoBehaviour
 
     public IEnumerator LoadLevel(string level)
     {
+        LoadingFinish = false;
         yield return new WaitForSeconds(0.2f);
         YKPersistentSingleton<YKFreeman>.Instance.IsStartLoading = true;
         YKPersistentSingleton<YKFreeman>.Instance.LastScreen = CurrentLevel;

@@ -15,7 +15,7 @@ public class YKShadowPlayer : MonoBehaviour
         if(nextPlatform == null)
         {
             Debug.Log("没找到 找到外面的一个位置");
-            JumpTagetVec = new Vector2(YKCameraController.CameraBoundsWidth / 2+3, transform.position.y);
+            JumpTagetVec = new Vector2(YKCameraController.CameraBoundsWidth / 2+3, transform.position.y) - (Vector2)transform.position;
             x = JumpTagetVec.x;
         }
         else

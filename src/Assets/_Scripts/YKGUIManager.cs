@@ -285,7 +285,7 @@ public class YKGUIManager : MonoBehaviour
 
 	public IEnumerator RefreshPointText()
 	{
-		while (IsRefresh)
+		while (true)
 		{
 			if (IsRefresh == true)
 			{

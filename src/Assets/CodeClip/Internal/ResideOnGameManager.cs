@@ -593,7 +593,7 @@ public class YKGameManager : MonoBehaviour
         } else
         {
             float lastposX = CurrentPlatform.transform.position.x;                 
-            CurrentPlatformIndex = PlatformCollection.GetChild(PlatformCollection.childCount - 1).GetComponent<YKPlatform>().FindChildIndex() + 1;
+            CurrentPlatformIndex = PlatformCollection.GetChild(PlatformCollection.childCount - 1).GetComponent<YKPlatform>().indexForSearch + 1;
 
                 YKPlatform newObj = Instantiate(PlatformPerfab[0], Vector3.zero, Quaternion.identity);
                 newObj.indexForSearch = CurrentPlatformIndex;
@@ -1299,6 +1299,8 @@ public class YKGameManager : MonoBehaviour
 
     protected bool m_bPlayerStartTalk;
     protected bool m_bMonsterStartTalk;
+    // set by a state's handler that waits for the other speaker: the state is then handled again
+    protected bool m_bTalkStateWait;
 
     protected void DialogueArea()
     {
@@ -1306,6 +1308,7 @@ public class YKGameManager : MonoBehaviour
         {
             if (Instance.LastTalkState != Instance.TalkState)
             {
+                m_bTalkStateWait = false;
                 switch (Instance.TalkState)
                 {
                     case YKEnum.TalkState.Monster:
@@ -1342,7 +1345,8 @@ public class YKGameManager : MonoBehaviour
                 CurrentMonster.TalkToPlayer();
             }
 
-            Instance.LastTalkState = Instance.TalkState;
+            if (!m_bTalkStateWait)
+                Instance.LastTalkState = Instance.TalkState;
         }
     }
 
@@ -1352,6 +1356,7 @@ public class YKGameManager : MonoBehaviour
 
         if (!Instance.Player.PlayerTalkEnd)
         {
+            m_bTalkStateWait = true;
             return;
         }
 
@@ -1369,6 +1374,7 @@ public class YKGameManager : MonoBehaviour
 
         if (!CurrentMonster.IsMonsterTalkEnd)
         {
+            m_bTalkStateWait = true;
             return;
         }
 
@@ -1390,6 +1396,7 @@ public class YKGameManager : MonoBehaviour
 
         if (playerNotEnd || monsterNotEnd)
         {
+            m_bTalkStateWait = true;
             return;
         }
 

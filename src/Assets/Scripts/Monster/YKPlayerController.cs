@@ -244,7 +244,7 @@ public class YKPlayerController : MonoBehaviour
         findTarget = false;
         limitX = float.MaxValue;
         flyTime =0;
-        currentWidthTime = Mathf.FloorToInt(YKCameraController.CameraBoundsMaxY / YKCameraController.CameraBoundsWidth);
+        currentWidthTime = Mathf.FloorToInt(YKCameraController.CameraBoundsMaxX / YKCameraController.CameraBoundsWidth);
         this.badaFly=bada;
 
 
@@ -1141,7 +1141,6 @@ public class YKPlayerController : MonoBehaviour
             }
         }
 
-        CanBeSave = false;
         if (isDead&&
             !YKGameManager.Instance.HaveUseSave&&
             YKPersistentSingleton<YKFreeman>.Instance.HaveMonsters[(int)YKEnum.MonsterType.monsterBada] > 0 &&
@@ -1150,6 +1149,7 @@ public class YKPlayerController : MonoBehaviour
             !this.gameObject.name.Contains("MonsterCrab"))
         {
             SaveLife = true;
+            CanBeSave = false;
             YKGameManager.Instance.HaveUseSave = true;
             LockAll();
             CircleCollider2D col2D = GetComponent<CircleCollider2D>();

@@ -78,7 +78,7 @@ public class YKMonsterMosquito : YKMonster
             target = new Vector3(YKGameManager.Instance.Player.transform.position.x, transform.position.y, 0);
             if (Mathf.Abs(transform.position.x - target.x) > 2f)
             {
-                transform.position = Vector3.SmoothDamp(transform.position, YKGameManager.Instance.Player.transform.position, ref m_vCurrentVelocity, MosMovementSpeed);
+                transform.position = Vector3.SmoothDamp(transform.position, target, ref m_vCurrentVelocity, MosMovementSpeed);
             }
         }
 

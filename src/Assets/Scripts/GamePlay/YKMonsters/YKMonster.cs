@@ -94,7 +94,7 @@ public class YKMonster : MonoBehaviour
         if (Stay && CanFlip && YKGameManager.Instance.Player != null)
         {
             DirectionLeft = YKGameManager.Instance.Player.transform.position.x > transform.position.x;
-            if (DirectionLeft)
+            if (DirectionLeft == transform.localScale.x > 0)
             {
                 Flip();
             }
@@ -152,7 +152,7 @@ public class YKMonster : MonoBehaviour
 
     private void Flip()
     {
-        transform.localScale = new Vector3(-1, 1, 1);
+        transform.localScale = new Vector3(-transform.localScale.x, transform.localScale.y, transform.localScale.z);
     }
     public virtual void Awake()
     {

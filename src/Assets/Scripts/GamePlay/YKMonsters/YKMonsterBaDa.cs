@@ -50,6 +50,8 @@ public class YKMonsterBaDa : YKMonster
     }
         public YKPlatform currentPlatform { get; set; }       
 
+    private Vector3 m_SmoothDampVelocity;
+
     //跟随平台进入游戏
     public void FollowInPlatform()
     {
@@ -63,7 +65,6 @@ public class YKMonsterBaDa : YKMonster
         {
             return;
         }
-        Vector3 m_SmoothDampVelocity = Vector3.zero;
         Vector3 destination = Vector3.zero;
         if(YKGameManager.Instance.Player.transform.position.x > currentPlatform.transform.GetChild(1).position.x)
         {
@@ -78,7 +79,7 @@ public class YKMonsterBaDa : YKMonster
                                                    transform.position.y, 0);
                                 if (Mathf.Abs(transform.position.x - destination.x) > 2)
                 {
-                    transform.position = Vector3.SmoothDamp(transform.position, YKGameManager.Instance.Player.transform.position,
+                    transform.position = Vector3.SmoothDamp(transform.position, destination,
                         ref m_SmoothDampVelocity, MosMovementSpeed);
                 }
         }

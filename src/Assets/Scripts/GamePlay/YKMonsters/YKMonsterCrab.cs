@@ -129,7 +129,7 @@ public class YKMonsterCrab : YKMonster
             }
             else
             {
-                v2 = new Vector2(YKCameraController.CameraBoundsMinX - 5-transform.position.x, transform.position.y);
+                v2 = new Vector2(YKCameraController.CameraBoundsMinX - 5-transform.position.x, 0);
                 print("eee11" + v2.x);
             }
         }
@@ -146,7 +146,7 @@ public class YKMonsterCrab : YKMonster
             }
             else
             {
-                v2 = new Vector2(YKCameraController.CameraBoundsMaxX + 5 - transform.position.x, transform.position.y);
+                v2 = new Vector2(YKCameraController.CameraBoundsMaxX + 5 - transform.position.x, 0);
                 print("ee11" + v2.x);
             }
         }

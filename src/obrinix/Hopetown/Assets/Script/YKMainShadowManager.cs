@@ -94,6 +94,8 @@ public class YKMainShadowManager : MonoBehaviour
     }
     void CreateShadowCloud()
     {
+        if (CloudCanMove)
+            return;
         CloudCanMove = true;
         isCloud1 = YKMath.Chance(0.5f);
 

@@ -15,7 +15,7 @@ public class YKMainShadowPlayer : MonoBehaviour
         if (nextPlatform == null)
         {
             Debug.Log("没找到 找到外面的一个位置");
-            fixedPlatformPos = new Vector2(YKCameraController.CameraBoundsWidth / 2f + 3, transform.position.y);
+            fixedPlatformPos = new Vector2(YKCameraController.CameraBoundsWidth / 2f + 3, transform.position.y) - (Vector2)transform.position;
             fixedPlatformX = fixedPlatformPos.x;
 
         }else
