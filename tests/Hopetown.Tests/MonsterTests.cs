@@ -220,6 +220,12 @@ namespace Hopetown.Tests
 
         // ---- 4. snails, flies and crabs ahead --------------------------------------------------------
 
+        static void OnTheNextPlatform(Component monster)
+        {
+            YKPlatform next = GameManager.NextPlatform;
+            Assert.InRange(monster.transform.position.x, next.transform.GetChild(0).position.x, next.transform.GetChild(1).position.x);
+        }
+
         // Snails once the game is hard (seed 1); a fly at any state, where no other monster is (seed 17, issue 20).
         [Fact]
         public void SnailsAndFliesAppearOnThePlatformsAheadOnceTheGameIsHard()
@@ -230,16 +236,14 @@ namespace Hopetown.Tests
             JumpToNext();
             JumpToNext();
             Assert.Contains("state: hard", Do("show"));
-            YKPlatform next = GameManager.NextPlatform;
-            Assert.InRange(Object.FindObjectOfType<YKMonsterSnail>().transform.position.x, next.transform.GetChild(0).position.x, next.transform.GetChild(1).position.x);
+            OnTheNextPlatform(Object.FindObjectOfType<YKMonsterSnail>());
 
             UnityEngine.Random.InitState(17);
             StartGame();
             JumpToNext();
             JumpToNext();
             Assert.Contains("state: easy", Do("show"));
-            next = GameManager.NextPlatform;
-            Assert.InRange(Object.FindObjectOfType<YKMonsterFly>().transform.position.x, next.transform.GetChild(0).position.x, next.transform.GetChild(1).position.x);
+            OnTheNextPlatform(Object.FindObjectOfType<YKMonsterFly>());
         }
 
         [Fact]
