@@ -46,7 +46,7 @@ public class YKRain : MonoBehaviour
 				{
 					float duration = Random.Range(3f, 4f);
 					float delay = Random.Range(0, 0.3f);
-					YKRainPoint rainPoint = Instantiate(RainPointPerfabS) as YKRainPoint;
+					YKRainPoint rainPoint = Instantiate(RainPointPerfabS);
 					StartCoroutine(rainPoint.CreateRain(duration, delay));
 				}
 
@@ -56,7 +56,7 @@ public class YKRain : MonoBehaviour
 				{
 					float duration = Random.Range(2.8f, 3.5f);
 					float delay = Random.Range(0.3f, 0.7f);
-					YKRainPoint rainPoint = Instantiate(RainPointPerfabM) as YKRainPoint;
+					YKRainPoint rainPoint = Instantiate(RainPointPerfabM);
 					StartCoroutine(rainPoint.CreateRain(duration, delay));
 				}
 
@@ -66,7 +66,7 @@ public class YKRain : MonoBehaviour
 				{
 					float duration = Random.Range(2f, 2.5f);
 					float delay = Random.Range(0.6f, 1.5f);
-					YKRainPoint rainPoint = Instantiate(RainPointPerfabL) as YKRainPoint;
+					YKRainPoint rainPoint = Instantiate(RainPointPerfabL);
 					StartCoroutine(rainPoint.CreateRain(duration, delay));
 				}
 			}

@@ -14,9 +14,9 @@ public class YKRainPoint : MonoBehaviour
 		m_fBornRange = YKCameraController.CameraBoundsWidth * 3 / 2 + 10;
 
 		float distance = Random.Range(0, m_fBornRange);
-		bool choice = Random.Range(0, 2) == 0 ? true : false;
+		bool toLeft = Random.Range(0, 2) == 0 ? true : false;
 
-		Vector2 place = new Vector2(m_vBornCenter.x - (choice ? 1 : -1) * distance, m_vBornCenter.y);
+		Vector2 place = new Vector2(m_vBornCenter.x - (toLeft ? 1 : -1) * distance, m_vBornCenter.y);
 
 		transform.position = place;
 

@@ -122,9 +122,9 @@ public class YKScoreBox : MonoBehaviour
 	public void ChangeName(Text text)
 	{
 		int index = text.transform.parent.parent.GetSiblingIndex();
-		var temp = YKPersistentSingleton<YKFreeman>.Instance.ScoreRankList[index];
-		temp.RankName = text.text;
-		YKPersistentSingleton<YKFreeman>.Instance.ScoreRankList[index] = temp;
+		var rank = YKPersistentSingleton<YKFreeman>.Instance.ScoreRankList[index];
+		rank.RankName = text.text;
+		YKPersistentSingleton<YKFreeman>.Instance.ScoreRankList[index] = rank;
 	}
 }
 

@@ -7,7 +7,7 @@ using UnityEngine.UI;
 /// </summary>
 public class YKItem : MonoBehaviour
 {
-    private Transform lockkk;
+    private Transform lockIcon;
     private Transform coin;
     [HideInInspector]
     public bool isLock;
@@ -17,7 +17,7 @@ public class YKItem : MonoBehaviour
 
     void Awake()
     {
-        lockkk = transform.GetChild(3);
+        lockIcon = transform.GetChild(3);
         coin = transform.GetChild(4);
         coinCost = int.Parse(coin.Find("RedCoinNum").GetComponent<Text>().text);
         coinGreenCost = int.Parse(coin.Find("GreenCoinNum").GetComponent<Text>().text);
@@ -27,14 +27,14 @@ public class YKItem : MonoBehaviour
     public void Lock()
     {
         isLock = true;
-        lockkk.gameObject.SetActive(true);
+        lockIcon.gameObject.SetActive(true);
         coin.gameObject.SetActive(true);
     }
 
     public void UnLock()
     {
         isLock = false;
-        lockkk.gameObject.SetActive(false);
+        lockIcon.gameObject.SetActive(false);
         coin.gameObject.SetActive(false);
     }
 

@@ -66,10 +66,10 @@ public class YKMainShadowManager : MonoBehaviour
 
     private Vector2 RectScreenToWorld(RectTransform rect)
     {
-        Vector2 a;
-        RectTransformUtility.ScreenPointToLocalPointInRectangle(GetComponent<RectTransform>(), rect.position, uiCamera, out a);
-        Debug.Log(a);
-        return a;
+        Vector2 localPoint;
+        RectTransformUtility.ScreenPointToLocalPointInRectangle(GetComponent<RectTransform>(), rect.position, uiCamera, out localPoint);
+        Debug.Log(localPoint);
+        return localPoint;
     }
 
 

@@ -10,18 +10,18 @@ public class YKMainShadowPlayer : MonoBehaviour
     }
     public void StartJump(Transform nextPlatform)
     {
-        Vector2 fixedPlatformPos = Vector2.zero;
-        float fixedPlatformX = 0;
+        Vector2 targetOffset = Vector2.zero;
+        float targetOffsetX = 0;
         if (nextPlatform == null)
         {
             Debug.Log("没找到 找到外面的一个位置");
-            fixedPlatformPos = new Vector2(YKCameraController.CameraBoundsWidth / 2f + 3, transform.position.y) - (Vector2)transform.position;
-            fixedPlatformX = fixedPlatformPos.x;
+            targetOffset = new Vector2(YKCameraController.CameraBoundsWidth / 2f + 3, transform.position.y) - (Vector2)transform.position;
+            targetOffsetX = targetOffset.x;
 
         }else
         {
-            fixedPlatformPos = nextPlatform.transform.GetChild(0).transform.position - transform.position;
-            fixedPlatformX = fixedPlatformPos.x;
+            targetOffset = nextPlatform.transform.GetChild(0).transform.position - transform.position;
+            targetOffsetX = targetOffset.x;
         }
 
 
@@ -31,30 +31,30 @@ public class YKMainShadowPlayer : MonoBehaviour
 
         float verticalSpeed = 10;
 
-        if (fixedPlatformPos.y < 1)
+        if (targetOffset.y < 1)
         {
             verticalSpeed = 6;
         }
-        else if (fixedPlatformPos.y < 3)
+        else if (targetOffset.y < 3)
         {
             verticalSpeed = 8;
         }
-        else if (fixedPlatformPos.y < 5)
+        else if (targetOffset.y < 5)
         {
             verticalSpeed = 10;
         }
-        else if (fixedPlatformPos.y < 7)
+        else if (targetOffset.y < 7)
         {
             verticalSpeed = 12;
         }
-        else if (fixedPlatformPos.y < 9)
+        else if (targetOffset.y < 9)
         {
             verticalSpeed = 14;
         }
         else { verticalSpeed = 16; }
-        float t1 = (-verticalSpeed + Mathf.Sqrt(Mathf.Pow(verticalSpeed, 2) - (-2 * gravity * -fixedPlatformPos.y))) / (-1 * gravity);
-        float t2 = (-verticalSpeed - Mathf.Sqrt(Mathf.Pow(verticalSpeed, 2) - (-2 * gravity * -fixedPlatformPos.y))) / (-1 * gravity);
-        float horizontalSpeed = fixedPlatformX / Mathf.Max(t1, t2);
+        float t1 = (-verticalSpeed + Mathf.Sqrt(Mathf.Pow(verticalSpeed, 2) - (-2 * gravity * -targetOffset.y))) / (-1 * gravity);
+        float t2 = (-verticalSpeed - Mathf.Sqrt(Mathf.Pow(verticalSpeed, 2) - (-2 * gravity * -targetOffset.y))) / (-1 * gravity);
+        float horizontalSpeed = targetOffsetX / Mathf.Max(t1, t2);
         rb.velocity = Vector2.zero;
         rb.constraints = RigidbodyConstraints2D.FreezeRotation;
         rb.velocity = new Vector2(horizontalSpeed, verticalSpeed);

@@ -42,8 +42,8 @@ public class YKSnow : MonoBehaviour
                 {
                     float dur = Random.Range(8f, 10f);
                     float delay = Random.Range(1f, 2f);
-                    YKSnowPoint temp = GameObject.Instantiate(SnowPointPerfabS);
-                    StartCoroutine(temp.CreateSnow(dur, delay));
+                    YKSnowPoint snowPoint = GameObject.Instantiate(SnowPointPerfabS);
+                    StartCoroutine(snowPoint.CreateSnow(dur, delay));
                 }
 
                 int num1 = Random.Range(3, 6);
@@ -51,8 +51,8 @@ public class YKSnow : MonoBehaviour
                 {
                     float dur = Random.Range(8f, 10f);
                     float delay = Random.Range(1f, 2f);
-                    YKSnowPoint temp = GameObject.Instantiate(SnowPointPerfabM);
-                    StartCoroutine(temp.CreateSnow(dur, delay));
+                    YKSnowPoint snowPoint = GameObject.Instantiate(SnowPointPerfabM);
+                    StartCoroutine(snowPoint.CreateSnow(dur, delay));
                 }
 
                 int num2 = Random.Range(3, 6);
@@ -60,8 +60,8 @@ public class YKSnow : MonoBehaviour
                 {
                     float dur = Random.Range(8f, 10f);
                     float delay = Random.Range(1f, 2f);
-                    YKSnowPoint temp = GameObject.Instantiate(SnowPointPerfabL);
-                    StartCoroutine(temp.CreateSnow(dur, delay));
+                    YKSnowPoint snowPoint = GameObject.Instantiate(SnowPointPerfabL);
+                    StartCoroutine(snowPoint.CreateSnow(dur, delay));
                 }
 
                 int num3 = Random.Range(3, 6);
@@ -69,8 +69,8 @@ public class YKSnow : MonoBehaviour
                 {
                     float dur = Random.Range(8f, 10f);
                     float delay = Random.Range(1f, 2f);
-                    YKSnowPoint temp = GameObject.Instantiate(SnowPointPerfabLL);
-                    StartCoroutine(temp.CreateSnow(dur, delay));
+                    YKSnowPoint snowPoint = GameObject.Instantiate(SnowPointPerfabLL);
+                    StartCoroutine(snowPoint.CreateSnow(dur, delay));
                 }
             }
         }

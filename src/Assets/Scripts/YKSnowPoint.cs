@@ -11,11 +11,11 @@ public class YKSnowPoint : MonoBehaviour
 
     protected Vector2 FindBornPlace()
     {
-        m_vBornCenter = new Vector2(YKCameraController.CameraBoundsMinX + YKCameraController.CameraBoundsWidth / 2 + 0, YKCameraController.CameraBoundsMaxY + 5);
+        m_vBornCenter = new Vector2(YKCameraController.CameraBoundsMinX + YKCameraController.CameraBoundsWidth / 2, YKCameraController.CameraBoundsMaxY + 5);
         m_fBornRange = YKCameraController.CameraBoundsWidth * 3 / 2 + 1;
-        float change = Random.Range(0, m_fBornRange);
+        float distance = Random.Range(0, m_fBornRange);
         bool toLeft = UnityEngine.Random.Range(0, 2) == 0;
-        Vector2 pos = new Vector2(m_vBornCenter.x - (toLeft ? 1 : -1) * change, m_vBornCenter.y);
+        Vector2 pos = new Vector2(m_vBornCenter.x - (toLeft ? 1 : -1) * distance, m_vBornCenter.y);
         this.transform.position = pos;
         return pos;
     }
@@ -25,8 +25,8 @@ public class YKSnowPoint : MonoBehaviour
         m_vBornPlace = FindBornPlace();
         yield return new WaitForSeconds(delay);
         m_vBornPlace = FindBornPlace();
-        float min = YKCameraController.CameraBoundsHeight + 10;
-        m_vTargetPos = new Vector2(m_vBornPlace.x, m_vBornPlace.y - min);
+        float heightDistance = YKCameraController.CameraBoundsHeight + 10;
+        m_vTargetPos = new Vector2(m_vBornPlace.x, m_vBornPlace.y - heightDistance);
         //初始计算
         for (float t = 0; t < 1;)
         {
@@ -52,10 +52,8 @@ public class YKSnowPoint : MonoBehaviour
     }
     public Vector3 SFunction(float t)
     {
-        Vector3 p = Vector3.zero;
         float angle = t * Mathf.PI * 16;
         float x = 0.2f * Mathf.Sin(angle);
-        p = new Vector3(m_vBornPlace.x + x, m_vBornPlace.y - (angle), 0);
-        return p;
+        return new Vector3(m_vBornPlace.x + x, m_vBornPlace.y - (angle), 0);
     }
 }

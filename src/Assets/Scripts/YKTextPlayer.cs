@@ -6,7 +6,7 @@ public class YKTextPlayer : MonoBehaviour
 {
     protected Rigidbody2D m_pRig2D;
     protected float m_fPressTime;
-    protected bool m_fPressDown;
+    protected bool m_bPressDown;
     protected bool m_bStartJump;
     protected bool m_bJumping;
     protected const float c_fPressMaxTime = 2f;
@@ -37,11 +37,11 @@ public class YKTextPlayer : MonoBehaviour
         {
             if (Input.GetMouseButtonDown(0))
             {
-                m_fPressDown = true;
+                m_bPressDown = true;
                 m_fPressTime = 0;
             }
 
-            if (m_fPressDown)
+            if (m_bPressDown)
             {
                 if (Input.GetMouseButton(0))
                 {
@@ -52,7 +52,7 @@ public class YKTextPlayer : MonoBehaviour
                 if (Input.GetMouseButtonUp(0))
                 {
                     m_bStartJump = true;
-                    m_fPressDown = false;
+                    m_bPressDown = false;
                 }
             }
         }
@@ -63,37 +63,31 @@ public class YKTextPlayer : MonoBehaviour
     {
         duration = duration / 3;
         Quaternion quaternionStart = rot.transform.rotation;
-        Vector3 eularS = quaternionStart.eulerAngles;
         Quaternion quaternionEnd = new Quaternion();
         quaternionEnd.eulerAngles = new Vector3(0, 0, -120);
         for (float t = 0; t < 1;)
         {
-            Quaternion qua = Quaternion.Lerp(quaternionStart, quaternionEnd, t);
-            rot.rotation = qua;
+            rot.rotation = Quaternion.Lerp(quaternionStart, quaternionEnd, t);
             yield return null;
             t += Time.deltaTime / duration;
         }
         quaternionStart = rot.rotation;
-        eularS = quaternionStart.eulerAngles;
         quaternionEnd = new Quaternion();
         quaternionEnd.eulerAngles = new Vector3(0, 0, -240);
         yield return null;
         for (float t = 0; t < 1;)
         {
-            Quaternion qua = Quaternion.Lerp(quaternionStart, quaternionEnd, t);
-            rot.rotation = qua;
+            rot.rotation = Quaternion.Lerp(quaternionStart, quaternionEnd, t);
             yield return null;
             t += Time.deltaTime / duration;
         }
 
         quaternionStart = rot.rotation;
-        eularS = quaternionStart.eulerAngles;
         quaternionEnd = new Quaternion();
         quaternionEnd.eulerAngles = new Vector3(0, 0, -360);
         for (float t = 0; t < 1;)
         {
-            Quaternion qua = Quaternion.Lerp(quaternionStart, quaternionEnd, t);
-            rot.rotation = qua;
+            rot.rotation = Quaternion.Lerp(quaternionStart, quaternionEnd, t);
             yield return null;
             t += Time.deltaTime / duration;
         }

@@ -7,7 +7,7 @@ public class YKHatBox : MonoBehaviour {
 	private Transform select;
     private Transform unSelect;
 	private YKHatPet pet;
-    private Transform lockkk;
+    private Transform lockIcon;
 	private Transform buyBox;
 	private Transform coin;
     [HideInInspector]
@@ -21,7 +21,7 @@ public class YKHatBox : MonoBehaviour {
 		select = transform.GetChild(0);
         unSelect = transform.GetChild(1);
 		pet = transform.GetChild(2).GetChild(0).GetComponent<YKHatPet>();
-        lockkk=transform.GetChild(3);
+        lockIcon=transform.GetChild(3);
 		buyBox = transform.GetChild(5);
 		coin = transform.GetChild(4);
 		coinCost = int.Parse(transform.GetChild(4).Find("RedCoinNum").GetComponent<Text>().text);
@@ -36,7 +36,7 @@ public class YKHatBox : MonoBehaviour {
 		YKPersistentSingleton<YKFreeman>.Instance.PlayerHat = (YKEnum.PlayerHatType)index;
 		select.gameObject.SetActive(true);
 		unSelect.gameObject.SetActive(false);
-        lockkk.gameObject.SetActive(false);
+        lockIcon.gameObject.SetActive(false);
 		if(pet != null)
 		{
 			pet.StartJump();
@@ -49,7 +49,7 @@ public class YKHatBox : MonoBehaviour {
 		buyBox.gameObject.SetActive(false);
 		select.gameObject.SetActive(false);
 		unSelect.gameObject.SetActive(true);
-		lockkk.gameObject.SetActive(true);
+		lockIcon.gameObject.SetActive(true);
 		coin.gameObject.SetActive(true);
 	}
 
@@ -59,7 +59,7 @@ public class YKHatBox : MonoBehaviour {
 		isSelect = false;
 		select.gameObject.SetActive(false);
 		unSelect.gameObject.SetActive(true);
-		lockkk.gameObject.SetActive(false);
+		lockIcon.gameObject.SetActive(false);
 		buyBox.gameObject.SetActive(false);
 		coin.gameObject.SetActive(false);
 		if(pet != null)
@@ -84,7 +84,7 @@ public class YKHatBox : MonoBehaviour {
 		}
 		if (isLock)
 		{
-			if(YKPersistentSingleton<YKFreeman>.Instance.Coin >= coinCost&&YKPersistentSingleton<YKFreeman>.Instance.CoinGreen >= coinGreenCost&&YKPersistentSingleton<YKFreeman>.Instance.CoinGem >= coinGemCost&&index!=3&&index!=4)
+			if(YKPersistentSingleton<YKFreeman>.Instance.Coin >= coinCost&&YKPersistentSingleton<YKFreeman>.Instance.CoinGreen >= coinGreenCost&&YKPersistentSingleton<YKFreeman>.Instance.CoinGem >= coinGemCost&&index!=(int)YKEnum.PlayerHatType.King&&index!=(int)YKEnum.PlayerHatType.Leifen)
 			{
 				YKMainScreen.Instance.ShowBuyBox(coinCost,coinGreenCost,coinGemCost, index,this);
 			}

@@ -43,9 +43,9 @@ public class YKSoundManager : YKPersistentSingleton<YKSoundManager>
         {
             return null;
         }
-        GameObject TempAudio = new GameObject("TmpAudio") as GameObject;
+        GameObject TempAudio = new GameObject("TmpAudio");
         TempAudio.transform.position = Location;
-        AudioSource ASSource = TempAudio.AddComponent<AudioSource>() as AudioSource;
+        AudioSource ASSource = TempAudio.AddComponent<AudioSource>();
         ASSource.clip = Sfx;
         ASSource.volume = SfxVolume * scale;
         ASSource.Play();

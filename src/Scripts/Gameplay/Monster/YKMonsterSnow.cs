@@ -101,8 +101,8 @@ public class YKMonsterSnow : YKMonster
                 }
                 FollowSpeed = YKGameManager.Instance.ReallyFly ? 0.2f : 0.3f;
 
-                Vector3 playerPosition = new Vector3(YKGameManager.Instance.Player.transform.position.x + OffsetX, YKGameManager.Instance.Player.transform.position.y + OffsetY);
-                transform.position = Vector3.SmoothDamp(transform.position, playerPosition, ref vel, FollowSpeed);
+                Vector3 destination = new Vector3(YKGameManager.Instance.Player.transform.position.x + OffsetX, YKGameManager.Instance.Player.transform.position.y + OffsetY);
+                transform.position = Vector3.SmoothDamp(transform.position, destination, ref vel, FollowSpeed);
             }
         }
         else if (transform.position.x < YKCameraController.CameraBoundsMinX - 1)

@@ -98,10 +98,9 @@ public class YKMonsterCrab : YKMonster
     public void JumpOut(bool TakeOut)
     {
         Vector2 totalDis = FindPlatform();
-        float disX = totalDis.x;
-        float a = 16f;
-        float m_xVelocity = (30f) * disX / (a + Mathf.Sqrt(Mathf.Pow(a, 2) - 60 * totalDis.y));
-        m_pRig.velocity = new Vector2(m_xVelocity, a);
+        float verticalSpeed = 16f;
+        float horizontalSpeed = (30f) * totalDis.x / (verticalSpeed + Mathf.Sqrt(Mathf.Pow(verticalSpeed, 2) - 60 * totalDis.y));
+        m_pRig.velocity = new Vector2(horizontalSpeed, verticalSpeed);
     }
 
     public override void TriggerPlatform(Collision2D collision)
@@ -117,20 +116,20 @@ public class YKMonsterCrab : YKMonster
 
     public Vector2 FindPlatform()
     {
-        Vector2 v2 = Vector2.zero;
+        Vector2 distance = Vector2.zero;
         if (TakeOut)
         {
             int index = m_pPlatform.indexForSearch - 1;
             YKPlatform p = YKGameManager.Instance.SelectPlatform(index);
             if (p && p.transform.position.x - p.GetPlatformWidth() / 2 > YKCameraController.CameraBoundsMinX)
             {
-                v2 = new Vector2(p.GetPlatformCenter().x - transform.position.x, p.GetPlatformCenter().y - transform.position.y);
-                print("lll11" + v2.x);
+                distance = new Vector2(p.GetPlatformCenter().x - transform.position.x, p.GetPlatformCenter().y - transform.position.y);
+                print("lll11" + distance.x);
             }
             else
             {
-                v2 = new Vector2(YKCameraController.CameraBoundsMinX - 5-transform.position.x, 0);
-                print("eee11" + v2.x);
+                distance = new Vector2(YKCameraController.CameraBoundsMinX - 5-transform.position.x, 0);
+                print("eee11" + distance.x);
             }
         }
         else
@@ -141,15 +140,15 @@ public class YKMonsterCrab : YKMonster
 
             if (p != null && p.transform.position.x - p.GetPlatformWidth() / 2 < YKCameraController.CameraBoundsMaxX)
             {
-                v2 = new Vector2(p.GetPlatformCenter().x - transform.position.x, p.GetPlatformCenter().y - transform.position.y);
-                print("hh11" + v2.x);
+                distance = new Vector2(p.GetPlatformCenter().x - transform.position.x, p.GetPlatformCenter().y - transform.position.y);
+                print("hh11" + distance.x);
             }
             else
             {
-                v2 = new Vector2(YKCameraController.CameraBoundsMaxX + 5 - transform.position.x, 0);
-                print("ee11" + v2.x);
+                distance = new Vector2(YKCameraController.CameraBoundsMaxX + 5 - transform.position.x, 0);
+                print("ee11" + distance.x);
             }
         }
-        return v2;
+        return distance;
     }    
 }
