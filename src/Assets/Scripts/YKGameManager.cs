@@ -237,7 +237,7 @@ public class YKGameManager : MonoBehaviour
         }
 
         YKPersistentSingleton<YKFreeman>.Instance.ClearInGameGiftsListList();
-        LifeTime = YKPersistentSingleton<YKFreeman>.Instance.HaveMonsters[2] == 1 ? 2 : 1;
+        LifeTime = YKPersistentSingleton<YKFreeman>.Instance.HaveMonsters[(int)YKEnum.MonsterType.monsterCrab] == 1 ? 2 : 1;
 
         PlatformTypeQueue = new Queue();
         PlatformTypeRule1 = new List<int>()
@@ -552,9 +552,9 @@ public class YKGameManager : MonoBehaviour
         Instance.AdsGift.transform.position = startPos;
     }
 
-    public void SwitchPlayer(bool sw)
+    public void SwitchPlayer(bool toCrabPlayer)
     {
-        ResetSetting(!sw);
+        ResetSetting(!toCrabPlayer);
     }
 
     public void ResetPlayer()
@@ -580,7 +580,7 @@ public class YKGameManager : MonoBehaviour
             nearestChildIndex++;
         }
 
-        float lastIndex;
+        float distance;
 
         if (checkedPlatform)
         {
@@ -589,7 +589,7 @@ public class YKGameManager : MonoBehaviour
             CurrentPlatformIndex++;
             CurrentPlatformIndex += nearestChildIndex;
 
-            lastIndex = CurrentPlatform.transform.position.x - lastposX;
+            distance = CurrentPlatform.transform.position.x - lastposX;
         } else
         {
             float lastposX = CurrentPlatform.transform.position.x;                 
@@ -609,11 +609,11 @@ public class YKGameManager : MonoBehaviour
                 newObj.ChangeSprite(false);
             }
             
-            lastIndex = newObj.transform.position.x - lastposX;
+            distance = newObj.transform.position.x - lastposX;
 
         }
 
-        CreatePlatform(lastIndex);
+        CreatePlatform(distance);
         CurrentPlatform.GetComponent<Collider2D>().enabled = true;
 
     }
@@ -622,7 +622,7 @@ public class YKGameManager : MonoBehaviour
     {
 
 
-        if ((bool)Instance.Player)
+        if (Instance.Player)
         {
             Destroy(Instance.Player.gameObject);
             m_pCamera.GetComponent<AudioListener>().enabled = true;
@@ -909,24 +909,21 @@ public class YKGameManager : MonoBehaviour
 
         int iterateCount = 0;
         float MaxPositionX = YKCameraController.CameraBoundsMaxX;
-        int createCopy = PlatformPerfab.Length;
-        bool finish = true;
+        bool keepCreating = true;
 
-        while (finish)
+        while (keepCreating)
         {
-            int randomIndex = 0;
-                randomIndex = GetPlatformType();
+            int randomIndex = GetPlatformType();
 
 			if (PlatformCollection.childCount == 0)
                 {
                     randomIndex = 2;
                 } else
                 {
-                int lastIndex = PlatformCollection.childCount - 1;
-				YKPlatform platform = PlatformCollection.GetChild(lastIndex).GetComponent<YKPlatform>();
+				YKPlatform platform = PlatformCollection.GetChild(PlatformCollection.childCount - 1).GetComponent<YKPlatform>();
                     if (platform.transform.position.x - platform.GetPlatformWidth() / 2 >= MaxPositionX + YKCameraController.CameraBoundsWidth + distance)
                     {
-                        finish = false;
+                        keepCreating = false;
                         break;
                     }
 
@@ -964,10 +961,9 @@ public class YKGameManager : MonoBehaviour
 
     public void CheckInScreenEnableCollider()
     {
-        int index = CurrentPlatform.FindChildIndex();
 
 
-        for (int i = index; i < PlatformCollection.childCount; i++)
+        for (int i = CurrentPlatform.FindChildIndex(); i < PlatformCollection.childCount; i++)
         {
 
             bool isLowerThanMax = PlatformCollection.GetChild(i).GetChild(0).position.x 
@@ -990,7 +986,6 @@ public class YKGameManager : MonoBehaviour
                                YKCameraController.ScreenOffset, posY, 0);
         }
         YKPlatform lastPlatform = PlatformCollection.GetChild(PlatformCollection.childCount - 2).GetComponent<YKPlatform>();
-        YKPlatform twoPlatformBefor = PlatformCollection.childCount < 3 ? null : PlatformCollection.GetChild(PlatformCollection.childCount - 3).GetComponent<YKPlatform>();
 
         float screenOffset = YKCameraController.ScreenOffset;
         float offsetMin = (lastPlatform.GetPlatformWidth() / 2) + 1.8f + newObj.GetPlatformWidth() / 2;
@@ -1444,8 +1439,7 @@ public class YKGameManager : MonoBehaviour
         for (int i = 0; i < childCount; i++)
         {
 
-            Transform wordChild = dialogue.transform.GetChild(i);
-            wordChild.gameObject.SetActive(false);
+            dialogue.transform.GetChild(i).gameObject.SetActive(false);
         }
         childCount = (UnityEngine.Random.Range(2, childCount));
         if (DialogueTime == 3 && Instance.CurrentMonster.Enjoy)
@@ -1535,8 +1529,7 @@ public class YKGameManager : MonoBehaviour
     /// <param name="distance">Distance.</param>
     public void CauluateDistance(float distance)
     {
-        int temp = (int)(distance * 100);
-        AddGamePoints(temp);
+        AddGamePoints((int)(distance * 100));
     }
 
 

@@ -22,7 +22,7 @@ public class YKPlayerController : MonoBehaviour
     //Store stay force sound FX.
     protected AudioSource m_pStayForceSource;
     //是否有在長按
-    protected bool m_fPressDown;
+    protected bool m_bPressDown;
     //是否在跳
     public bool m_bJumping;
     //準備跳
@@ -84,7 +84,7 @@ public class YKPlayerController : MonoBehaviour
 
     public bool PressDown
     {
-        get { return m_fPressDown; }
+        get { return m_bPressDown; }
         set 
         {
             m_pAnimator.SetBool("PrepareJump", value);
@@ -104,7 +104,7 @@ public class YKPlayerController : MonoBehaviour
                     m_pStayForceSource.Stop();
                 }
             }
-            m_fPressDown = value;        
+            m_bPressDown = value;        
         }
     }
 
@@ -262,8 +262,7 @@ public class YKPlayerController : MonoBehaviour
         IsCatch = false;
         this.transform.parent=null;
 
-        CircleCollider2D col2D = GetComponent<CircleCollider2D>();
-        col2D.enabled = true;
+        GetComponent<CircleCollider2D>().enabled = true;
         m_pRig2D.bodyType = RigidbodyType2D.Dynamic;
         m_pRig2D.AddForce(new Vector2(0,80));
         ShowFront(false);
@@ -278,22 +277,20 @@ public class YKPlayerController : MonoBehaviour
         {
             if(!this.IsCatch)
             {
-                Vector3 start = this.transform.position - new Vector3(0,0.7f,0);
+                Vector3 targetPos = this.transform.position - new Vector3(0,0.7f,0);
 
-                CatchPos = start;
-                Vector3 pos = Vector3.Lerp(badaFly.position,start,Time.deltaTime*2);
+                CatchPos = targetPos;
+                Vector3 pos = Vector3.Lerp(badaFly.position,targetPos,Time.deltaTime*2);
                 badaFly.position = pos;
-                if(Vector3.Distance(pos,start)<0.2f)
+                if(Vector3.Distance(pos,targetPos)<0.2f)
                 {
                     IsCatch = true;
-                    badaFly.position = start;
-                    Transform bada = badaFly.GetChild(0);
-                    this.transform.SetParent(bada);
+                    badaFly.position = targetPos;
+                    this.transform.SetParent(badaFly.GetChild(0));
                     this.transform.localPosition = Vector3.zero;
                     PlayerRot.rotation = Quaternion.identity;
                     LockAll();
-                    CircleCollider2D col2D = GetComponent<CircleCollider2D>();
-                    col2D.enabled = true;
+                    GetComponent<CircleCollider2D>().enabled = true;
                     m_pRig2D.bodyType = RigidbodyType2D.Kinematic;
                     Physics2D.IgnoreLayerCollision((int)YKEnum.LayerEnum.player,  (int)YKEnum.LayerEnum.platform, true);
                     ShowFront(true);
@@ -301,11 +298,11 @@ public class YKPlayerController : MonoBehaviour
             }
             else
             {
-                Vector3 start = CatchPos + new Vector3(0,1.5f,0);
+                Vector3 targetPos = CatchPos + new Vector3(0,1.5f,0);
 
-                Vector3 pos = Vector3.Lerp(badaFly.position,start,Time.deltaTime*2);
+                Vector3 pos = Vector3.Lerp(badaFly.position,targetPos,Time.deltaTime*2);
                 badaFly.position = pos;
-                if(Vector3.Distance(pos,start)<0.2f)
+                if(Vector3.Distance(pos,targetPos)<0.2f)
                 {
                     YKGameManager.Instance.StartCatch = false;
                     YKGameManager.Instance.ReallyFly = true;
@@ -547,8 +544,7 @@ public class YKPlayerController : MonoBehaviour
     {
         YKGameManager.Instance.PlayerCanMove = false;
         YKGameManager.Instance.CannotTap = true;
-        YKAdsGift gift = hit.transform.gameObject.GetComponent<YKAdsGift>();
-        gift.OpenAdsGift();
+        hit.transform.gameObject.GetComponent<YKAdsGift>().OpenAdsGift();
     }
 
     public void PlayerBeginTalk()
@@ -587,14 +583,13 @@ public class YKPlayerController : MonoBehaviour
             }
             else if (currentDialog > 1)
             {
-                var random = Random.Range(0f, 100) > 0;
-                m_eTalkState = random ? YKEnum.TalkState.Finish : YKEnum.TalkState.Three;
+                m_eTalkState = Random.Range(0f, 100) > 0 ? YKEnum.TalkState.Finish : YKEnum.TalkState.Three;
             }
             else
             {
                 m_eTalkState = YKEnum.TalkState.Monster;
             }
-            Invoke("SwitchState", 2f);
+            Invoke("SwitchState", switchDuration);
         }
     }
 
@@ -765,31 +760,28 @@ public class YKPlayerController : MonoBehaviour
         Quaternion quaternionEnd = new Quaternion();
 
         // Player 開始旋轉
-        quaternionEnd.eulerAngles = new Vector3(0,0,-120);;
+        quaternionEnd.eulerAngles = new Vector3(0,0,-120);
         for(float t=0; t<1.0f; t += Time.deltaTime / duration )
         {
-            Quaternion quaternion = Quaternion.Lerp(quaternionStart, quaternionEnd, t);
-            PlayerRot.rotation = quaternion;
+            PlayerRot.rotation = Quaternion.Lerp(quaternionStart, quaternionEnd, t);
             yield return null;
         }
         quaternionStart = PlayerRot.rotation;
         quaternionEnd = new Quaternion();
 
-        quaternionEnd.eulerAngles = new Vector3(0,0,-240);;
+        quaternionEnd.eulerAngles = new Vector3(0,0,-240);
         for(float t=0; t<1.0f; t += Time.deltaTime / duration )
         {
-            Quaternion quaternion = Quaternion.Lerp(quaternionStart, quaternionEnd, t);
-            PlayerRot.rotation = quaternion;
+            PlayerRot.rotation = Quaternion.Lerp(quaternionStart, quaternionEnd, t);
             yield return null;
         }
         quaternionStart = PlayerRot.rotation;
         quaternionEnd = new Quaternion();
 
-        quaternionEnd.eulerAngles = new Vector3(0,0,-360);;
+        quaternionEnd.eulerAngles = new Vector3(0,0,-360);
         for(float t=0; t<1.0f; t += Time.deltaTime / duration )
         {
-            Quaternion quaternion = Quaternion.Lerp(quaternionStart, quaternionEnd, t);
-            PlayerRot.rotation = quaternion;
+            PlayerRot.rotation = Quaternion.Lerp(quaternionStart, quaternionEnd, t);
             yield return null;
         }
 
@@ -808,11 +800,10 @@ public class YKPlayerController : MonoBehaviour
         Quaternion quaternionEnd = new Quaternion();
 
         // 回歸旋轉
-        quaternionEnd.eulerAngles = new Vector3(0,0,0);;
+        quaternionEnd.eulerAngles = new Vector3(0,0,0);
         for(float t=0; t<1.0f; t += Time.deltaTime / duration )
         {
-            Quaternion quaternion = Quaternion.Lerp(quaternionStart, quaternionEnd, t);
-            PlayerRot.rotation = quaternion;
+            PlayerRot.rotation = Quaternion.Lerp(quaternionStart, quaternionEnd, t);
             yield return null;
         }
         PlayerRot.rotation = quaternionEnd;
@@ -848,11 +839,11 @@ public class YKPlayerController : MonoBehaviour
             return true;
         }
 
-		var posR = currentPlatform.transform.GetChild (0).position;
-		var posL = currentPlatform.transform.GetChild (1).position;
+		var leftPos = currentPlatform.transform.GetChild (0).position;
+		var rightPos = currentPlatform.transform.GetChild (1).position;
 
-        bool inLeft = this.transform.position.x >= posR.x + currentPlatform.conerLeftWidth;
-        bool inRight = this.transform.position.x <= posL.x - currentPlatform.conerRightWidth;
+        bool inLeft = this.transform.position.x >= leftPos.x + currentPlatform.conerLeftWidth;
+        bool inRight = this.transform.position.x <= rightPos.x - currentPlatform.conerRightWidth;
         return inLeft && inRight;
     }
 
@@ -988,9 +979,9 @@ public class YKPlayerController : MonoBehaviour
     //處理長條的長度平均
     protected void ProcessInPlatform(YKPlatform onPlatform)
     {
-        int status3 = YKGameManager.Instance.CurrentPlatformIndex;
+        int currentPlatformIndex = YKGameManager.Instance.CurrentPlatformIndex;
         bool isFirst = false;
-        if(status3 != onPlatform.indexForSearch)
+        if(currentPlatformIndex != onPlatform.indexForSearch)
         {
             YKGameManager.Instance.platformSuccessCount++;
             YKGameManager.Instance.CurrentPlatformIndex = onPlatform.indexForSearch;
@@ -1069,12 +1060,12 @@ public class YKPlayerController : MonoBehaviour
 
     protected void FlyCreatePlatform()
     {
-        int time = Mathf.FloorToInt(badaFly.position.x / YKCameraController.CameraBoundsWidth);
+        int widthTime = Mathf.FloorToInt(badaFly.position.x / YKCameraController.CameraBoundsWidth);
 
         YKGameManager.Instance.CurrentPlatformIndex = YKGameManager.Instance.FindClosetLeftPlatformIndex(badaFly);
-        if(time>currentWidthTime)
+        if(widthTime>currentWidthTime)
         {
-            currentWidthTime = time;
+            currentWidthTime = widthTime;
             YKGameManager.Instance.CreatePlatform(0);
         }
 
@@ -1127,8 +1118,6 @@ public class YKPlayerController : MonoBehaviour
     //掉落後遊戲核心
     protected void CheckPlayerOutCamera()
     {
-        //left X.
-        float positionX = YKCameraController.CameraBoundsMaxX;
         //bottom Y.
         float positionY = YKCameraController.CameraBoundsMinY;
         bool isDead = positionY-(transform.position.y+1)>=2;
@@ -1152,13 +1141,11 @@ public class YKPlayerController : MonoBehaviour
             CanBeSave = false;
             YKGameManager.Instance.HaveUseSave = true;
             LockAll();
-            CircleCollider2D col2D = GetComponent<CircleCollider2D>();
-            col2D.enabled = false;
+            GetComponent<CircleCollider2D>().enabled = false;
             m_pRig2D.bodyType =RigidbodyType2D.Kinematic;
-            GameObject bada = Instantiate(YKGameManager.Instance.BadaSavePerfab as GameObject);
+            GameObject bada = Instantiate(YKGameManager.Instance.BadaSavePerfab);
             bada.transform.position = this.transform.position;
-            Transform parent = bada.transform.GetChild(0);
-            this.transform.parent = parent;
+            this.transform.parent = bada.transform.GetChild(0);
             this.transform.localPosition=Vector3.zero;
             this.transform.localRotation = Quaternion.identity;
             Vector3 toPos = YKGameManager.Instance.CurrentPlatform.GetPlatformCenter();
@@ -1201,16 +1188,14 @@ public class YKPlayerController : MonoBehaviour
         Vector3 startPos = _bada.transform.position;
         for(float t=0;t<1;t+=Time.deltaTime/3)
         {
-            Vector3 pos = Vector3.Lerp(startPos,_targetPos,t);
-            _bada.transform.position = pos;
+            _bada.transform.position = Vector3.Lerp(startPos,_targetPos,t);
             yield return null;
         }
 
         yield return new WaitForSeconds(1);
         this.transform.parent=null;
         m_pRig2D.bodyType = RigidbodyType2D.Dynamic;
-        CircleCollider2D col2D = GetComponent<CircleCollider2D>();
-        col2D.enabled = true;
+        GetComponent<CircleCollider2D>().enabled = true;
         donntLimitRange = true;
         m_pRig2D.AddForce(new Vector2(0,80));
         ShowFront(false);
@@ -1220,8 +1205,7 @@ public class YKPlayerController : MonoBehaviour
         _targetPos = new Vector3(YKCameraController.CameraBoundsMinX-3,startPos.y,0);
         for(float t=0;t<1;t+=Time.deltaTime/1)
         {
-            Vector3 pos = Vector3.Lerp(startPos,_targetPos,t);
-            _bada.transform.position = pos;
+            _bada.transform.position = Vector3.Lerp(startPos,_targetPos,t);
             yield return null;
         }
         Destroy(_bada);
@@ -1238,8 +1222,7 @@ public class YKPlayerController : MonoBehaviour
         }
         m_pCamera.CameraFollowPlayer = false;
         CanBeSave = false;
-        CircleCollider2D col2D = GetComponent<CircleCollider2D>();
-        col2D.enabled = false;
+        GetComponent<CircleCollider2D>().enabled = false;
         if(loseLife)
             YKGameManager.Instance.LifeTime--;
     }
