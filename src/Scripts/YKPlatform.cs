@@ -111,11 +111,11 @@ public class YKPlatform : MonoBehaviour
         }
     }
     public void ClearHurtGrass() {
-        Transform codeLabs = this.transform.GetChild(2);
-        for (int i = 0; i < codeLabs.childCount; i++) {
-            for (int j = 0; j < codeLabs.GetChild(i).childCount; j++) {
-                if (codeLabs.GetChild(i).GetChild(j).GetComponent<YKHurt>() != null) {
-                    Destroy(codeLabs.GetChild(i).GetChild(j).gameObject);
+        Transform flowerStands = this.transform.GetChild(2);
+        for (int i = 0; i < flowerStands.childCount; i++) {
+            for (int j = 0; j < flowerStands.GetChild(i).childCount; j++) {
+                if (flowerStands.GetChild(i).GetChild(j).GetComponent<YKHurt>() != null) {
+                    Destroy(flowerStands.GetChild(i).GetChild(j).gameObject);
                 }
             }
         }
@@ -164,10 +164,10 @@ public class YKPlatform : MonoBehaviour
     }
 
     public void ClearPlatform() {
-        Transform codeLabs = this.transform.GetChild(2);
-        for (int i = 0; i < codeLabs.childCount; i++) {
-            if (codeLabs.GetChild(i).childCount > 0) {
-                Destroy(codeLabs.GetChild(i).GetChild(0).gameObject);
+        Transform flowerStands = this.transform.GetChild(2);
+        for (int i = 0; i < flowerStands.childCount; i++) {
+            if (flowerStands.GetChild(i).childCount > 0) {
+                Destroy(flowerStands.GetChild(i).GetChild(0).gameObject);
             }
         }
     }
@@ -237,13 +237,13 @@ public class YKPlatform : MonoBehaviour
             if (YKMath.Chance(0.1f) && (this.PlatformType == YKEnum.PlatformType.type1 || this.PlatformType == YKEnum.PlatformType.type2) && YKGameManager.Instance.GameState >= YKEnum.GameState.tutorial) {
                 HasMonsterFly = true;
                 YKGameManager.Instance.HasMonsterFly = true;
-                Transform codeLab = transform.GetChild(3);
-                Transform FlyOutPoint = codeLab.GetChild(1);
+                Transform flyHole = transform.GetChild(3);
+                Transform FlyOutPoint = flyHole.GetChild(1);
                 YKMonsterFly monsterFly = Object.Instantiate(YKGameManager.Instance.MonsterFlyPerfab);
                 monsterFly.transform.position = FlyOutPoint.position;
                 float leftPoint = this.transform.GetChild(0).position.x;
                 float rightPoint = this.transform.GetChild(1).position.x;
-                monsterFly.StartFlyOut(codeLab.position, leftPoint, rightPoint);
+                monsterFly.StartFlyOut(flyHole.position, leftPoint, rightPoint);
             }
         }
     }
@@ -255,10 +255,10 @@ public class YKPlatform : MonoBehaviour
         if (YKMath.Chance(0.15f) && (this.PlatformType == YKEnum.PlatformType.type1 || this.PlatformType == YKEnum.PlatformType.type2) && YKGameManager.Instance.GameState >= YKEnum.GameState.tutorial) {
             HasMonsterMosquito = true;
             YKGameManager.Instance.HasMonsterMosquito = true;
-            YKMonsterMosquito monsterFly = Object.Instantiate(YKGameManager.Instance.MonsterMosquitoPerfab);
+            YKMonsterMosquito monsterMosquito = Object.Instantiate(YKGameManager.Instance.MonsterMosquitoPerfab);
             float range = Random.Range(0f, 2f);
-            monsterFly.currentPlatform = this.GetComponent<YKPlatform>();
-            monsterFly.transform.position = new Vector3(this.transform.position.x - 1f + range, GetPlatformCenter().y + 2.5f, 0);
+            monsterMosquito.currentPlatform = this.GetComponent<YKPlatform>();
+            monsterMosquito.transform.position = new Vector3(this.transform.position.x - 1f + range, GetPlatformCenter().y + 2.5f, 0);
 
         }
 
@@ -272,10 +272,10 @@ public class YKPlatform : MonoBehaviour
         if (condition1 || condition2) {
             HasMonsterBaDa = true;
             YKGameManager.Instance.HasMonsterBaDa = true;
-            YKMonsterBaDa monsterFly = Object.Instantiate(YKGameManager.Instance.MonsterBaDaPerfab);
+            YKMonsterBaDa monsterBaDa = Object.Instantiate(YKGameManager.Instance.MonsterBaDaPerfab);
             float range = Random.Range(0f, 2f);
-            monsterFly.currentPlatform = this.GetComponent<YKPlatform>();
-            monsterFly.transform.position = new Vector3(this.transform.position.x - 1f + range, GetPlatformCenter().y + 2.5f, 0);
+            monsterBaDa.currentPlatform = this.GetComponent<YKPlatform>();
+            monsterBaDa.transform.position = new Vector3(this.transform.position.x - 1f + range, GetPlatformCenter().y + 2.5f, 0);
 
         }
     }
@@ -297,18 +297,18 @@ public class YKPlatform : MonoBehaviour
         }
         if (YKMath.Chance(probability) && YKGameManager.Instance.GameState >= YKEnum.GameState.tutorial) {
             if (this.PlatformType == YKEnum.PlatformType.type1 || this.PlatformType == YKEnum.PlatformType.type2) {
-                Transform codelab = this.transform.GetChild(2);
+                Transform flowerStands = this.transform.GetChild(2);
                 int trueCount = 0;
                 foreach (bool t in flowerStandPos) {
                     if (t) {
                         trueCount++;
                     }
                 }
-                int codeLabNum = codelab.childCount - trueCount;
-                if (codeLabNum <= 0) {
+                int freeStandCount = flowerStands.childCount - trueCount;
+                if (freeStandCount <= 0) {
                     return;
                 }
-                int order = Random.Range(0, codeLabNum);
+                int order = Random.Range(0, freeStandCount);
                 int indexCount = 0;
                 int realIndex = 0;
                 foreach (bool t in flowerStandPos) {
@@ -320,7 +320,7 @@ public class YKPlatform : MonoBehaviour
                     }
                     realIndex++;
                 }
-                Transform result = codelab.GetChild(realIndex);
+                Transform result = flowerStands.GetChild(realIndex);
                 int type = Random.Range(0, YKGameManager.Instance.HurtPerfab.Length);
                 YKHurt hurt = Object.Instantiate(YKGameManager.Instance.HurtPerfab[type]);
                 hurt.transform.SetParent(result);
@@ -366,15 +366,15 @@ public class YKPlatform : MonoBehaviour
 
             CollectionProbability = YKGameManager.Instance.UseMonsterMosquito ? 1 : CollectionProbability;
             if (YKMath.Chance(CollectionProbability)) {
-                Transform codeLab = this.transform.GetChild(2);
-                Transform standpos = codeLab.GetChild(0);
+                Transform flowerStands = this.transform.GetChild(2);
+                Transform standpos = flowerStands.GetChild(0);
                 int index = Random.Range(0, YKGameManager.Instance.GrassCollectionPerfab.Length);
-                GameObject hello = GameObject.Instantiate(YKGameManager.Instance.GrassCollectionPerfab[index]);
-                hello.transform.SetParent(standpos);
-                hello.transform.localPosition = new Vector3(0, index == 0 ? -0.3f : -0.36f, 0);
+                GameObject grassCollection = GameObject.Instantiate(YKGameManager.Instance.GrassCollectionPerfab[index]);
+                grassCollection.transform.SetParent(standpos);
+                grassCollection.transform.localPosition = new Vector3(0, index == 0 ? -0.3f : -0.36f, 0);
                 int randomCount = Random.Range(2, 5);
-                for (int i = 1; i < hello.transform.childCount; i++) {
-                    hello.transform.GetChild(i).gameObject.SetActive(i < randomCount);
+                for (int i = 1; i < grassCollection.transform.childCount; i++) {
+                    grassCollection.transform.GetChild(i).gameObject.SetActive(i < randomCount);
                 }
                 flowerStandPos[0] = true;
 
@@ -410,11 +410,11 @@ public class YKPlatform : MonoBehaviour
         if (YKMath.Chance(flowerProbability) && this.PlatformType <= YKEnum.PlatformType.type6) {
             int type = 0;
             this.HasFlower = true;
-            Transform codeLab = this.transform.GetChild(2);
+            Transform flowerStands = this.transform.GetChild(2);
             flowerProbability = YKGameManager.Instance.UseMonsterMosquito ? 1 : 0.1f;
             if (YKMath.Chance(flowerProbability)) {
-                for (int i = 0; i < codeLab.childCount; i++) {
-                    Transform result = codeLab.GetChild(i);
+                for (int i = 0; i < flowerStands.childCount; i++) {
+                    Transform result = flowerStands.GetChild(i);
                     //如果已经有子物体，则不赋值
                     if (result.childCount > 0) {
                         continue;
@@ -428,20 +428,20 @@ public class YKPlatform : MonoBehaviour
             }
             else {
                 int count = YKMath.Chance(0.9f) ? 1 : 2;
-                if (codeLab.childCount == 1) {
+                if (flowerStands.childCount == 1) {
                     count = 1;
                 }
-                count = Mathf.Min(count, flowerStandPos.GetRange(0, codeLab.childCount).FindAll(t => !t).Count);
+                count = Mathf.Min(count, flowerStandPos.GetRange(0, flowerStands.childCount).FindAll(t => !t).Count);
                 int index = 0;
                 int lastOne = -1;
                 while (index < count) {
-                    int order = Random.Range(0, codeLab.childCount);
+                    int order = Random.Range(0, flowerStands.childCount);
                     if (order == lastOne || flowerStandPos[order]) {
                         continue;
                     }
                     lastOne = order;
                     flowerStandPos[lastOne] = true;
-                    Transform result = codeLab.GetChild(lastOne);
+                    Transform result = flowerStands.GetChild(lastOne);
                     if (result != null) {
                         type = RandomFlowerType();
                         YKPlatformFlower flower = Object.Instantiate(YKGameManager.Instance.FlowerPerfab[type]);
@@ -544,8 +544,7 @@ public class YKPlatform : MonoBehaviour
                     if (this == null || this.gameObject == null) {
                         yield break;
                     }
-                    Vector3 result = Vector3.Lerp(startPos, endPos, t);
-                    this.transform.position = result;
+                    this.transform.position = Vector3.Lerp(startPos, endPos, t);
                     yield return null;
                 }
                 startPos = posList[currentPosIndex % posList.Count];
@@ -564,7 +563,7 @@ public class YKPlatform : MonoBehaviour
         hasAnimation = true;
         inAnimation = true;
         Vector3 startPos = transform.position;  // 初始位置
-        Vector3 targetPos = Vector3.zero;  // 抖动偏移
+        Vector3 shakeOffset = Vector3.zero;  // 抖动偏移
         float shakeTime = 0f;
         // 抖动阶段
         yield return new WaitForSeconds(delay);
@@ -572,13 +571,13 @@ public class YKPlatform : MonoBehaviour
             // 平台开始抖动
             if (shakeTime > 0.002f) {
                 shakeTime = 0f;
-                targetPos = Random.insideUnitCircle * 0.02f;
+                shakeOffset = Random.insideUnitCircle * 0.02f;
             }
 
             if (this == null || this.gameObject == null) {
                 yield break;
             }
-            transform.position = startPos + targetPos;
+            transform.position = startPos + shakeOffset;
             shakeTime += Time.deltaTime / duration;
 
             yield return null;

@@ -259,8 +259,8 @@ public class YKFreeman : YKPersistentSingleton<YKFreeman> {
                 difference = AchievementList.Count-data.AchievementList.Count;
 
                 List<bool> temp = new List<bool>();
-                foreach (bool num in data.AchievementList) {
-                    temp.Add(num);
+                foreach (bool achieved in data.AchievementList) {
+                    temp.Add(achieved);
                 }
                 for (int i = 0; i < difference; i++) {
                     temp.Add(false);
@@ -300,8 +300,8 @@ public class YKFreeman : YKPersistentSingleton<YKFreeman> {
                 difference = allHatList.Count - data.allHatList.Count;
 
                 List<bool> temp = new List<bool>();
-                foreach (bool num in data.allHatList) {
-                    temp.Add(num);
+                foreach (bool owned in data.allHatList) {
+                    temp.Add(owned);
                 }
                 for (int i = 0; i < difference; i++) {
                     temp.Add(false);
@@ -452,10 +452,10 @@ public class YKFreeman : YKPersistentSingleton<YKFreeman> {
 
         ScoreRankList = new List<YKScoreRank>();
         for (int i=0; i<10; i++) {
-            YKScoreRank test = new YKScoreRank();
-            test.Score = -1;
-            test.RankName = string.Empty;
-            ScoreRankList.Add(test);
+            YKScoreRank emptyRank = new YKScoreRank();
+            emptyRank.Score = -1;
+            emptyRank.RankName = string.Empty;
+            ScoreRankList.Add(emptyRank);
         }
 
         SoundOn = true;
@@ -505,36 +505,36 @@ public class YKFreeman : YKPersistentSingleton<YKFreeman> {
 
         List<YKEnum.Gift> temp = HaveGiftsListList[(int)gift.type];
 
-        YKEnum.Gift j = temp[gift.typePos];
+        YKEnum.Gift haveGift = temp[gift.typePos];
         YKEnum.Gift addGiftTemp = new YKEnum.Gift();
-        addGiftTemp.num = j.num + 1;
-        addGiftTemp.LovePoint = j.LovePoint;
-        addGiftTemp.Level = j.Level;
-        addGiftTemp.typePos = j.typePos;
-        addGiftTemp.type = j.type;
-        addGiftTemp.PicPos = j.PicPos;
+        addGiftTemp.num = haveGift.num + 1;
+        addGiftTemp.LovePoint = haveGift.LovePoint;
+        addGiftTemp.Level = haveGift.Level;
+        addGiftTemp.typePos = haveGift.typePos;
+        addGiftTemp.type = haveGift.type;
+        addGiftTemp.PicPos = haveGift.PicPos;
         temp[gift.typePos] = addGiftTemp;
         HaveGiftsListList[(int)gift.type] = temp;
 
-        List<YKEnum.Gift> Inj = InGameGiftsListList[(int)gift.type];
-        YKEnum.Gift t = Inj[gift.typePos];
-        YKEnum.Gift AddInjTemp = new YKEnum.Gift();
-        AddInjTemp.num = t.num + 1;
-        AddInjTemp.LovePoint = t.LovePoint;
-        AddInjTemp.Level = t.Level;
-        AddInjTemp.typePos = t.typePos;
-        AddInjTemp.type = t.type;
-        Debug.Log("aaaaaaaa:"+AddInjTemp.type);
-        AddInjTemp.PicPos = t.PicPos;
-        Debug.Log("pppppp:"+AddInjTemp.PicPos);
-        Inj[gift.typePos] = AddInjTemp;
-        InGameGiftsListList[(int)gift.type] = Inj;
+        List<YKEnum.Gift> inGameGifts = InGameGiftsListList[(int)gift.type];
+        YKEnum.Gift inGameGift = inGameGifts[gift.typePos];
+        YKEnum.Gift addInGameGiftTemp = new YKEnum.Gift();
+        addInGameGiftTemp.num = inGameGift.num + 1;
+        addInGameGiftTemp.LovePoint = inGameGift.LovePoint;
+        addInGameGiftTemp.Level = inGameGift.Level;
+        addInGameGiftTemp.typePos = inGameGift.typePos;
+        addInGameGiftTemp.type = inGameGift.type;
+        Debug.Log("aaaaaaaa:"+addInGameGiftTemp.type);
+        addInGameGiftTemp.PicPos = inGameGift.PicPos;
+        Debug.Log("pppppp:"+addInGameGiftTemp.PicPos);
+        inGameGifts[gift.typePos] = addInGameGiftTemp;
+        InGameGiftsListList[(int)gift.type] = inGameGifts;
     }
 
     public void ClearHaveGiftsListList() {
 
         HaveGiftsListList = new List<List<YKEnum.Gift>>();
-        int t = 0;
+        int picPos = 0;
         for (int i = 0; i < 10; i++) {
             List<YKEnum.Gift> temp = new List<YKEnum.Gift>();
 
@@ -544,9 +544,9 @@ public class YKFreeman : YKPersistentSingleton<YKFreeman> {
                 g.type = (YKEnum.GiftType)i;
                 g.Level = (int)GetLevel(i).x;
                 g.LovePoint = (int)GetLevel(i).y;
-                g.PicPos = t;
+                g.PicPos = picPos;
                 g.typePos = j;
-                t++;
+                picPos++;
                 temp.Add(g);
             }
 
@@ -557,7 +557,7 @@ public class YKFreeman : YKPersistentSingleton<YKFreeman> {
     public void ClearInGameGiftsListList() {
 
         InGameGiftsListList = new List<List<YKEnum.Gift>>();
-        int t = 0;
+        int picPos = 0;
         for (int i = 0; i < 10; i++) {
             List<YKEnum.Gift> temp = new List<YKEnum.Gift>();
 
@@ -567,9 +567,9 @@ public class YKFreeman : YKPersistentSingleton<YKFreeman> {
                 g.type = (YKEnum.GiftType)i;
                 g.Level = (int)GetLevel(i).x;
                 g.LovePoint = (int)GetLevel(i).y;
-                g.PicPos = t;
+                g.PicPos = picPos;
                 g.typePos = j;
-                t++;
+                picPos++;
                 temp.Add(g);
             }
 
@@ -580,18 +580,18 @@ public class YKFreeman : YKPersistentSingleton<YKFreeman> {
     public void UseGift(YKEnum.Gift gift, YKEnum.MonsterType monsterType) {
         List<YKEnum.Gift> temp = HaveGiftsListList[(int)gift.type];
 
-        YKEnum.Gift l = temp[gift.typePos];
-        YKEnum.Gift t = new YKEnum.Gift();
-        t.num = l.num-1;
-        t.LovePoint = l.LovePoint;
-        t.Level = l.Level;
-        t.typePos = l.typePos;
-        t.type = l.type;
-        t.PicPos = l.PicPos;
-        temp[gift.typePos] = t;
+        YKEnum.Gift haveGift = temp[gift.typePos];
+        YKEnum.Gift useGiftTemp = new YKEnum.Gift();
+        useGiftTemp.num = haveGift.num-1;
+        useGiftTemp.LovePoint = haveGift.LovePoint;
+        useGiftTemp.Level = haveGift.Level;
+        useGiftTemp.typePos = haveGift.typePos;
+        useGiftTemp.type = haveGift.type;
+        useGiftTemp.PicPos = haveGift.PicPos;
+        temp[gift.typePos] = useGiftTemp;
         HaveGiftsListList[(int)gift.type] = temp;
 
-        AddLovePoints(monsterType, t.LovePoint);
+        AddLovePoints(monsterType, useGiftTemp.LovePoint);
     }
 
     public void AddLovePoints(YKEnum.MonsterType monsterType, int points) {
@@ -599,10 +599,10 @@ public class YKFreeman : YKPersistentSingleton<YKFreeman> {
     }
 
     public void AddGamePoint(int gamePoints) {
-        YKScoreRank test = new YKScoreRank();
-        test.Score = gamePoints;
-        test.RankName = string.Empty;
-        ScoreRankList.Add(test);
+        YKScoreRank newRank = new YKScoreRank();
+        newRank.Score = gamePoints;
+        newRank.RankName = string.Empty;
+        ScoreRankList.Add(newRank);
         ScoreRankList.Sort((a, b) => {
             if (a.Score > b.Score) {
                 return -1;

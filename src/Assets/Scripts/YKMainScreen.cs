@@ -71,37 +71,37 @@ public class YKMainScreen : MonoBehaviour
         adsTrans = PlatformLeft.GetChild(7);
     }
 
-    private void SetSetting()
+    private void IgnoreHatPetCollisions()
     {
         for (int i = 0; i < 5; i++)
         {
             BoxCollider2D pf = PlatformLeft.GetChild(i).GetComponent<BoxCollider2D>();
             for (int j = 0; j < HatPage.GetChild(0).GetChild(0).GetChild(0).childCount - 3; j++)
             {
-                CircleCollider2D sqs1 = HatPage.GetChild(0).GetChild(0).GetChild(0).GetChild(j).GetChild(2).GetChild(0).GetComponent<CircleCollider2D>();
+                CircleCollider2D petCollider = HatPage.GetChild(0).GetChild(0).GetChild(0).GetChild(j).GetChild(2).GetChild(0).GetComponent<CircleCollider2D>();
                 BoxCollider2D bc2d = HatPage.GetChild(0).GetChild(0).GetChild(0).GetChild(j).GetChild(7).GetComponent<BoxCollider2D>();
-                Physics2D.IgnoreCollision(pf, sqs1, true);
+                Physics2D.IgnoreCollision(pf, petCollider, true);
                 Physics2D.IgnoreCollision(bc2d, pf, true);
             }
         }
         
-        CapsuleCollider2D sqs2 = PlatformRight.GetComponent<CapsuleCollider2D>();
+        CapsuleCollider2D rightPlatformCollider = PlatformRight.GetComponent<CapsuleCollider2D>();
         for (int j = 0; j < HatPage.GetChild(0).GetChild(0).GetChild(0).childCount - 3; j++)
         {
-            CircleCollider2D sqs1 = HatPage.GetChild(0).GetChild(0).GetChild(0).GetChild(j).GetChild(2).GetChild(0).GetComponent<CircleCollider2D>();
-            Physics2D.IgnoreCollision(sqs2, sqs1, true);
+            CircleCollider2D petCollider = HatPage.GetChild(0).GetChild(0).GetChild(0).GetChild(j).GetChild(2).GetChild(0).GetComponent<CircleCollider2D>();
+            Physics2D.IgnoreCollision(rightPlatformCollider, petCollider, true);
             BoxCollider2D bc2d = HatPage.GetChild(0).GetChild(0).GetChild(0).GetChild(j).GetChild(7).GetComponent<BoxCollider2D>();
-            Physics2D.IgnoreCollision(bc2d, sqs2, true);
+            Physics2D.IgnoreCollision(bc2d, rightPlatformCollider, true);
         }
 
 
-        CircleCollider2D sqs = m_pPlayer.GetComponent<CircleCollider2D>();
+        CircleCollider2D playerCollider = m_pPlayer.GetComponent<CircleCollider2D>();
         for (int i = 0; i < HatPage.GetChild(0).GetChild(0).GetChild(0).childCount - 3; i++)
         {
             BoxCollider2D bc2d = HatPage.GetChild(0).GetChild(0).GetChild(0).GetChild(i).GetChild(7).GetComponent<BoxCollider2D>();
-            Physics2D.IgnoreCollision(bc2d, sqs, true);
+            Physics2D.IgnoreCollision(bc2d, playerCollider, true);
             CircleCollider2D cc2d = HatPage.GetChild(0).GetChild(0).GetChild(0).GetChild(i).GetChild(2).GetChild(0).GetComponent<CircleCollider2D>();
-            Physics2D.IgnoreCollision(sqs, cc2d, true);
+            Physics2D.IgnoreCollision(playerCollider, cc2d, true);
         }
     }
 
@@ -176,11 +176,11 @@ public class YKMainScreen : MonoBehaviour
                     break;
                 }
             }
-            if (isGetAll && !YKPersistentSingleton<YKFreeman>.Instance.AchievementList[7])
+            if (isGetAll && !YKPersistentSingleton<YKFreeman>.Instance.AchievementList[(int)YKEnum.AchieventEnum.GetAllHat])
             {        
                 YKPushAch.Instance.PushAch(YKEnum.AchieventEnum.GetAllHat);
             }
-            if (!YKPersistentSingleton<YKFreeman>.Instance.AchievementList[22])
+            if (!YKPersistentSingleton<YKFreeman>.Instance.AchievementList[(int)YKEnum.AchieventEnum.FirstGetHat])
             {
                 YKPushAch.Instance.PushAch(YKEnum.AchieventEnum.FirstGetHat);
             }
@@ -192,11 +192,11 @@ public class YKMainScreen : MonoBehaviour
             }
             if (count >= 15)
             {
-                var temp = HatPage.GetChild(0).GetChild(0).GetChild(0).GetChild(4).GetComponent<YKHatBox>();
+                var temp = HatPage.GetChild(0).GetChild(0).GetChild(0).GetChild((int)YKEnum.PlayerHatType.Leifen).GetComponent<YKHatBox>();
                 temp.UnLock();
                 if (count >= 20)
                 {
-                    temp = HatPage.GetChild(0).GetChild(0).GetChild(0).GetChild(3).GetComponent<YKHatBox>();
+                    temp = HatPage.GetChild(0).GetChild(0).GetChild(0).GetChild((int)YKEnum.PlayerHatType.King).GetComponent<YKHatBox>();
                     temp.UnLock();
                 }
             }
@@ -204,9 +204,9 @@ public class YKMainScreen : MonoBehaviour
         }
         else
         {
-            YKPersistentSingleton<YKFreeman>.Instance.HaveMonsters[2] = 1;
+            YKPersistentSingleton<YKFreeman>.Instance.HaveMonsters[(int)YKEnum.MonsterType.monsterCrab] = 1;
             item.UnLock();
-            if (!YKPersistentSingleton<YKFreeman>.Instance.AchievementList[8])
+            if (!YKPersistentSingleton<YKFreeman>.Instance.AchievementList[(int)YKEnum.AchieventEnum.GetAdvPartner])
             {
                 YKPushAch.Instance.PushAch(YKEnum.AchieventEnum.GetAdvPartner);
             }
@@ -262,7 +262,7 @@ public class YKMainScreen : MonoBehaviour
         m_fCameraBoundsMaxX = m_pUICamera.transform.position.x + m_pUICamera.orthographicSize * m_pUICamera.aspect;
         if (PlayerPrefab != null)
         {
-            m_pPlayer = Instantiate(PlayerPrefab, Vector3.zero, Quaternion.identity) as YKMainPlayer;
+            m_pPlayer = Instantiate(PlayerPrefab, Vector3.zero, Quaternion.identity);
             m_pPlayer.transform.position = BornPlace.position;
         }
 
@@ -273,7 +273,7 @@ public class YKMainScreen : MonoBehaviour
             StartCoroutine(WaitToGoStep());
         }
         StartCoroutine(WaitToTitleFall(0.7f));
-        SetSetting();
+        IgnoreHatPetCollisions();
     }
     protected void CreateAdsGift()
     {
@@ -288,7 +288,7 @@ public class YKMainScreen : MonoBehaviour
                 child.gameObject.SetActive(i == randomChoosen);
                 if (i == randomChoosen)
                 {
-                    adsGift = Instantiate(AdsGiftPerfab, Vector3.zero, Quaternion.identity) as YKAdsGift;
+                    adsGift = Instantiate(AdsGiftPerfab, Vector3.zero, Quaternion.identity);
                     adsGift.InHome = true;
                     adsGift.transform.position = child.GetChild(0).transform.position;
                     if (!YKPersistentSingleton<YKFreeman>.Instance.OpenGiftAlert)
@@ -301,7 +301,7 @@ public class YKMainScreen : MonoBehaviour
     {
         if (Input.GetMouseButtonDown(0))
         {
-            LayerMask layerMask = 1 << 16;
+            LayerMask layerMask = 1 << (int)YKEnum.LayerEnum.chestBox;
             RaycastHit2D[] hit = Physics2D.RaycastAll(Camera.main.ScreenToWorldPoint(Input.mousePosition), Vector2.zero, Mathf.Infinity, layerMask);
             if (hit != null)
             {
@@ -446,12 +446,12 @@ public class YKMainScreen : MonoBehaviour
         for (int i = 0; i < YKPersistentSingleton<YKFreeman>.Instance.ScoreRankList.Count; i++)
         {
             Transform rankNum = rankNumbers.transform.GetChild(i);
-            Transform rankTim = contant.transform.GetChild(i).GetChild(0);
-            int ints = YKPersistentSingleton<YKFreeman>.Instance.ScoreRankList[i].Score;
-            if (ints >= 0)
+            Transform rankName = contant.transform.GetChild(i).GetChild(0);
+            int score = YKPersistentSingleton<YKFreeman>.Instance.ScoreRankList[i].Score;
+            if (score >= 0)
             {
                 rankNum.GetComponent<Text>().text = YKPersistentSingleton<YKFreeman>.Instance.ScoreRankList[i].Score.ToString();
-                rankTim.GetComponent<Text>().text = YKPersistentSingleton<YKFreeman>.Instance.ScoreRankList[i].RankName;
+                rankName.GetComponent<Text>().text = YKPersistentSingleton<YKFreeman>.Instance.ScoreRankList[i].RankName;
                 
             }
         }
@@ -471,14 +471,12 @@ public class YKMainScreen : MonoBehaviour
 
     public void GetLeiFen()
     {
-        var temp = HatPage.GetChild(0).GetChild(0).GetChild(0).GetChild(4).GetComponent<YKHatBox>();
-        temp.UnLock();
+        HatPage.GetChild(0).GetChild(0).GetChild(0).GetChild((int)YKEnum.PlayerHatType.Leifen).GetComponent<YKHatBox>().UnLock();
     }
 
     public void GetKing()
     {
-        var temp = HatPage.GetChild(0).GetChild(0).GetChild(0).GetChild(3).GetComponent<YKHatBox>();
-        temp.UnLock();
+        HatPage.GetChild(0).GetChild(0).GetChild(0).GetChild((int)YKEnum.PlayerHatType.King).GetComponent<YKHatBox>().UnLock();
     }
 
     public void GoHatPage()
@@ -486,7 +484,7 @@ public class YKMainScreen : MonoBehaviour
         if (!LoadingFinish || InTap)
             return;
         inPage = true;
-        SetSetting();
+        IgnoreHatPetCollisions();
         YKPersistentSingleton<YKSoundManager>.Instance.PlaySound(SoundClip[2], transform.position);
         EnableMainPage(false);
         HatPage.gameObject.SetActive(true);
@@ -516,14 +514,14 @@ public class YKMainScreen : MonoBehaviour
             }
 
         }
-        YKItem i_boss = HatPage.GetChild(0).GetChild(0).GetChild(0).GetChild(YKPersistentSingleton<YKFreeman>.Instance.allHatList.Count).GetComponent<YKItem>();
-        if (YKPersistentSingleton<YKFreeman>.Instance.HaveMonsters[2] > 0)
+        YKItem partnerItem = HatPage.GetChild(0).GetChild(0).GetChild(0).GetChild(YKPersistentSingleton<YKFreeman>.Instance.allHatList.Count).GetComponent<YKItem>();
+        if (YKPersistentSingleton<YKFreeman>.Instance.HaveMonsters[(int)YKEnum.MonsterType.monsterCrab] > 0)
         {
-            i_boss.UnLock();
+            partnerItem.UnLock();
         }
         else
         {
-            i_boss.Lock();
+            partnerItem.Lock();
         }
         
         YKPersistentSingleton<YKFreeman>.Instance.Coin = YKPersistentSingleton<YKFreeman>.Instance.Coin;
