@@ -27,7 +27,7 @@ public class YKPushAch : MonoBehaviour
 
 	float targetPosY = 120;
 
-	bool inPos;
+	bool isPushing;
 
 	public static YKPushAch Instance
 	{
@@ -45,7 +45,7 @@ public class YKPushAch : MonoBehaviour
 	void Awake()
 	{
 		AchieventsList = new List<YKEnum.AchieventEnum>();
-		inPos = false;
+		isPushing = false;
 	}
 
 	public void PushAch(AchieventEnum achievent)
@@ -62,14 +62,14 @@ public class YKPushAch : MonoBehaviour
 
 		if (recordCout >= 15)
 		{
-			YKPersistentSingleton<YKFreeman>.Instance.allHatList[4] = true;
+			YKPersistentSingleton<YKFreeman>.Instance.allHatList[(int)PlayerHatType.Leifen] = true;
 			if (InMain)
 				YKMainScreen.Instance.GetLeiFen();
 		}
 
 		if (recordCout >= 20)
 		{
-			YKPersistentSingleton<YKFreeman>.Instance.allHatList[3] = true;
+			YKPersistentSingleton<YKFreeman>.Instance.allHatList[(int)PlayerHatType.King] = true;
 			if (InMain)
 				YKMainScreen.Instance.GetKing();
 		}
@@ -89,7 +89,7 @@ public class YKPushAch : MonoBehaviour
 
 		AchieventsList.Add(achievent);
 
-		if (inPos)
+		if (isPushing)
 			return;
 
 		ToPush(achievent);
@@ -97,7 +97,7 @@ public class YKPushAch : MonoBehaviour
 
 	void ToPush(AchieventEnum achievent)
 	{
-		inPos = true;
+		isPushing = true;
 
 		if (!InMain)
 			YKPersistentSingleton<YKSoundManager>.Instance.PlaySound(YKGameManager.Instance.SoundClip[18], transform.position, 0.4f);
@@ -113,10 +113,10 @@ public class YKPushAch : MonoBehaviour
 				recordCout++;
 		}
 
-		if (recordCout == 15 && !YKPersistentSingleton<YKFreeman>.Instance.AchievementList[22])
+		if (recordCout == 15 && !YKPersistentSingleton<YKFreeman>.Instance.AchievementList[(int)AchieventEnum.FirstGetHat])
 		{
 			AchieventsList.Add(AchieventEnum.FirstGetHat);
-			YKPersistentSingleton<YKFreeman>.Instance.AchievementList[22] = true;
+			YKPersistentSingleton<YKFreeman>.Instance.AchievementList[(int)AchieventEnum.FirstGetHat] = true;
 		}
 
 		if (recordCout == 20)
@@ -131,10 +131,10 @@ public class YKPushAch : MonoBehaviour
 				}
 			}
 
-			if (getAllHat && !YKPersistentSingleton<YKFreeman>.Instance.AchievementList[7])
+			if (getAllHat && !YKPersistentSingleton<YKFreeman>.Instance.AchievementList[(int)AchieventEnum.GetAllHat])
 			{
 				AchieventsList.Add(AchieventEnum.GetAllHat);
-				YKPersistentSingleton<YKFreeman>.Instance.AchievementList[7] = true;
+				YKPersistentSingleton<YKFreeman>.Instance.AchievementList[(int)AchieventEnum.GetAllHat] = true;
 			}
 		}
 
@@ -200,7 +200,7 @@ public class YKPushAch : MonoBehaviour
 		}
 		else
 		{
-			inPos = false;
+			isPushing = false;
 		}
 	}
 }

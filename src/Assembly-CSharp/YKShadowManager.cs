@@ -193,7 +193,7 @@ public class YKShadowManager : MonoBehaviour
 
 	public YKShadowPlatform FindNextPlatform(YKShadowPlatform currentPlatform)
 	{
-		YKShadowPlatform temp = null;
+		YKShadowPlatform nextPlatform = null;
 		int index = 0;
 		foreach (var platform in CurrentShadowPlatformList)
 		{
@@ -206,10 +206,10 @@ public class YKShadowManager : MonoBehaviour
 
 		if (index < CurrentShadowPlatformList.Count)
 		{
-			temp = CurrentShadowPlatformList[index];
+			nextPlatform = CurrentShadowPlatformList[index];
 		}
 			
-		return temp;
+		return nextPlatform;
 	}
 
 	public void MovePlatform()

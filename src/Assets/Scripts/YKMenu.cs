@@ -194,8 +194,7 @@ public class YKMenu : MonoBehaviour
         {
             if (rect == null)
                 yield break;
-            Vector3 currentPos = Vector3.Lerp(startPos, targetPos, t);
-            rect.anchoredPosition3D = currentPos;
+            rect.anchoredPosition3D = Vector3.Lerp(startPos, targetPos, t);
             yield return null;
         }
         if (rect == null)

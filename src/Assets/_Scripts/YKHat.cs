@@ -20,11 +20,10 @@ public class YKHat : MonoBehaviour {
 
 	public void ChangeMe (int _hatType) {
 		HatType = (YKEnum.PlayerHatType)_hatType;
-        var img = transform.transform.GetChild(0).GetComponent<Image>();
+        var img = transform.GetChild(0).GetComponent<Image>();
         img.SetNativeSize();
         var r = img.GetComponent<RectTransform>();
-        var size = r.sizeDelta * 0.5f;
-        r.sizeDelta = size;
+        r.sizeDelta = r.sizeDelta * 0.5f;
 	}
 
 	public void TapMe()

@@ -108,7 +108,7 @@ public class YKMonster : MonoBehaviour
                 if (MonsterType != MonsterType.platflower)
                 {
                     YKGameManager.Instance.MeetMonsterTime++;
-                    if (YKGameManager.Instance.MeetMonsterTime >= 3 && !YKPersistentSingleton<YKFreeman>.Instance.AchievementList[16])
+                    if (YKGameManager.Instance.MeetMonsterTime >= 3 && !YKPersistentSingleton<YKFreeman>.Instance.AchievementList[(int)AchieventEnum.Meet3MonsterOnceTime])
                         YKPushAch.Instance.PushAch(AchieventEnum.Meet3MonsterOnceTime);
                 }
             }
@@ -224,7 +224,7 @@ public class YKMonster : MonoBehaviour
         float HatChance = YKPersistentSingleton<YKFreeman>.Instance.HatTalkChance[(int)YKPersistentSingleton<YKFreeman>.Instance.PlayerHat];
 
         //Eab加成
-        if (YKPersistentSingleton<YKFreeman>.Instance.HaveMonsters[1] > 0 && YKGameManager.Instance.IsReallyPlayer)
+        if (YKPersistentSingleton<YKFreeman>.Instance.HaveMonsters[(int)MonsterType.monsterMos] > 0 && YKGameManager.Instance.IsReallyPlayer)
         {
             HatChance += 0.05f;
         }

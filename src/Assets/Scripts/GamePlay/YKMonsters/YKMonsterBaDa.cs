@@ -9,7 +9,7 @@ public class YKMonsterBaDa : YKMonster
     //判断是否已经完成飞行
     [HideInInspector]public bool FinishFly;
 
-    protected float MosMovementSpeed = 0.3f;
+    protected float MovementSpeed = 0.3f;
 
     private SpriteRenderer flySp, bodySp;
 
@@ -71,7 +71,7 @@ public class YKMonsterBaDa : YKMonster
             destination = new Vector3(currentPlatform.transform.GetChild(1).position.x,
                                                    transform.position.y, 0);
             transform.position = Vector3.SmoothDamp(transform.position, destination,
-                                                       ref m_SmoothDampVelocity, MosMovementSpeed);
+                                                       ref m_SmoothDampVelocity, MovementSpeed);
         }
         else
         {
@@ -80,7 +80,7 @@ public class YKMonsterBaDa : YKMonster
                                 if (Mathf.Abs(transform.position.x - destination.x) > 2)
                 {
                     transform.position = Vector3.SmoothDamp(transform.position, destination,
-                        ref m_SmoothDampVelocity, MosMovementSpeed);
+                        ref m_SmoothDampVelocity, MovementSpeed);
                 }
         }
     }
@@ -95,13 +95,13 @@ public class YKMonsterBaDa : YKMonster
         }
         if (TakeOut)
         {
-            Vector3 pos1 = new Vector3(YKCameraController.CameraBoundsMinX - 4, transform.position.y, 0);
-            transform.position = Vector3.Lerp(transform.position, pos1, Time.deltaTime * 1.3f);
+            Vector3 target = new Vector3(YKCameraController.CameraBoundsMinX - 4, transform.position.y, 0);
+            transform.position = Vector3.Lerp(transform.position, target, Time.deltaTime * 1.3f);
         }
         else
         {
-            Vector3 pos1 = new Vector3(YKCameraController.CameraBoundsMinX - 4, transform.position.y, 0);
-            transform.position = Vector3.Lerp(transform.position, pos1, Time.deltaTime);
+            Vector3 target = new Vector3(YKCameraController.CameraBoundsMinX - 4, transform.position.y, 0);
+            transform.position = Vector3.Lerp(transform.position, target, Time.deltaTime);
         }
     }
 
