@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Hopetown.Tests
 {
-    // Issue 5: the game scene (Scene1) as a player meets it.
+    // The game scene (Scene1) as a player meets it.
     public class GameSceneTests : GameTest
     {
         static YKPlatform Platform(int index) { return GameManager.SelectPlatform(index); }
@@ -40,7 +40,7 @@ namespace Hopetown.Tests
             Do("wait 4");
         }
 
-        // 1. A hop: the hold's reach, the score by distance, the score text, the view, the platforms.
+        // A hop: the hold's reach, the score by distance, the score text, the view, the platforms.
         [Fact]
         public void AHopScoresItsDistanceAndMovesTheViewAndThePlatformsOn()
         {
@@ -49,7 +49,7 @@ namespace Hopetown.Tests
             float viewX = Camera.main.transform.position.x;
             int lastAhead = GameManager.createPlatformIndex;
             YKPlatform target = GameManager.NextPlatform;
-            YKGUIManager.Instance.IsRefresh = false; // as when Unity starts the GUI before the game (issue 20)
+            YKGUIManager.Instance.IsRefresh = false; // as when Unity starts the GUI before the game
             Do("wait 0.1");
 
             Hop();
@@ -69,7 +69,7 @@ namespace Hopetown.Tests
             Assert.Null(Platform(0)); // far behind: gone
         }
 
-        // 1. The reach grows with the hold up to 1.5 s, no further.
+        // The reach grows with the hold up to 1.5 s, no further.
         [Fact]
         public void TheReachGrowsWithTheHoldUpToOneAndAHalfSeconds()
         {
@@ -88,7 +88,7 @@ namespace Hopetown.Tests
             Assert.InRange(reach[2], reach[1] - 0.1f, reach[1] + 0.1f);
         }
 
-        // 2. The difficulty follows the score, and the new platforms follow the difficulty.
+        // The difficulty follows the score, and the new platforms follow the difficulty.
         [Fact]
         public void TheDifficultyFollowsTheScoreAndTheNewPlatformsFollowIt()
         {
@@ -113,7 +113,7 @@ namespace Hopetown.Tests
             }
         }
 
-        // 3. After a landing the platform ahead may rise or sink (seed 31: it sinks).
+        // After a landing the platform ahead may rise or sink (seed 31: it sinks).
         [Fact]
         public void ThePlatformAheadMayRiseOrSink()
         {
@@ -126,7 +126,7 @@ namespace Hopetown.Tests
             Assert.InRange(Mathf.Abs(ahead.transform.position.y - y), 0.3f, 1f);
         }
 
-        // 3. A path platform (type13-15) ahead moves up, back and down, pausing at each stop (seed 8).
+        // A path platform (type13-15) ahead moves up, back and down, pausing at each stop (seed 8).
         [Fact]
         public void APathPlatformMovesUpAndDown()
         {
@@ -141,7 +141,7 @@ namespace Hopetown.Tests
             Assert.Equal(y - 2, path.transform.position.y, 1);
         }
 
-        // 3. Issue 10: the kid who lands on a moving platform stays on it (the contact's friction) and hops on (seed 8).
+        // The kid who lands on a moving platform stays on it (the contact's friction) and hops on (seed 8).
         [Fact]
         public void TheKidStaysOnAMovingPlatformAndHopsOnFromIt()
         {
@@ -158,7 +158,7 @@ namespace Hopetown.Tests
             Assert.Equal(index + 1, GameManager.CurrentPlatformIndex);
         }
 
-        // 3. A cracked platform (type10-12) shakes, then falls with the player on it (seed 625, hard).
+        // A cracked platform (type10-12) shakes, then falls with the player on it (seed 625, hard).
         [Fact]
         public void ACrackedPlatformShakesThenFallsWithThePlayer()
         {
@@ -182,7 +182,7 @@ namespace Hopetown.Tests
             Assert.Contains("lives: 0", Do("show"));
         }
 
-        // 3. A balance platform (type7-9) lets go of the player after a moment (seed 4, hard).
+        // A balance platform (type7-9) lets go of the player after a moment (seed 4, hard).
         [Fact]
         public void ABalancePlatformLetsGoOfThePlayer()
         {
@@ -201,7 +201,7 @@ namespace Hopetown.Tests
             Assert.Equal(RigidbodyConstraints2D.FreezeRotation, body.constraints);
         }
 
-        // 4. Falls: a life lost and the crab comes back; then the result panel, the ranking, the best, the name.
+        // Falls: a life lost and the crab comes back; then the result panel, the ranking, the best, the name.
         [Fact]
         public void AFallCostsALifeAndTheLastOneOpensTheResultPanel()
         {
@@ -242,7 +242,7 @@ namespace Hopetown.Tests
             Assert.Equal("ABC", Freeman.ScoreRankList[1].RankName);
         }
 
-        // 4. Issue 20: the rescue partner BaDa, owned and not yet used, carries a falling player back once.
+        // The rescue partner BaDa, owned and not yet used, carries a falling player back once.
         [Fact]
         public void BaDaOwnedRescuesAFallingPlayerOnce()
         {
@@ -259,7 +259,7 @@ namespace Hopetown.Tests
             Assert.Contains("lives: 0", Do("show"));
         }
 
-        // 4. Issue 20: no platform to stand on ahead (all path platforms), the first ones already gone: the
+        // No platform to stand on ahead (all path platforms), the first ones already gone: the
         // second life starts on a new platform after the last (seed 17).
         [Fact]
         public void WithNoPlatformToStandOnAheadTheSecondLifeStartsOnANewOne()
@@ -286,7 +286,7 @@ namespace Hopetown.Tests
             Assert.True(GameManager.Player.CheckInPos2Pos(GameManager.CurrentPlatform));
         }
 
-        // 4b. A near miss (issue 16): a hop that comes down inside the next platform's corner, short of
+        // A near miss: a hop that comes down inside the next platform's corner, short of
         // the part the game counts, finds no top there: the kid falls and the game ends.
         [Fact]
         public void ANearMissFallsAndEndsTheGame()
@@ -301,8 +301,8 @@ namespace Hopetown.Tests
             Assert.Contains("open: HiddenBoxRoom", shown);
         }
 
-        // 5. The result buttons: retry, green coins, one more chance, back to the main screen; the
-        // first-ads hint at the first game over only (issue 12).
+        // The result buttons: retry, green coins, one more chance, back to the main screen; the
+        // first-ads hint at the first game over only.
         [Fact]
         public void TheResultButtonsRetryRewardGiveAChanceAndLeave()
         {
@@ -342,7 +342,7 @@ namespace Hopetown.Tests
             Assert.Equal("MainScreen", SceneManager.GetActiveScene().name);
         }
 
-        // 5. Issue 11: a result button clicked while the game runs throws in the script: logged, the game goes on.
+        // A result button clicked while the game runs throws in the script: logged, the game goes on.
         [Fact]
         public void AResultButtonClickedMidGameIsLoggedAndTheGameGoesOn()
         {
@@ -356,7 +356,7 @@ namespace Hopetown.Tests
             Assert.Equal(1, GameManager.CurrentPlatformIndex);
         }
 
-        // 6. GamePause stops time mid-jump; a second one goes on from there.
+        // GamePause stops time mid-jump; a second one goes on from there.
         [Fact]
         public void GamePauseStopsTimeAndASecondGoesOn()
         {
@@ -375,7 +375,7 @@ namespace Hopetown.Tests
             Assert.Equal(1, GameManager.CurrentPlatformIndex);
         }
 
-        // 7. CollectBox slides the box bar out and back; a tap while it moves is ignored.
+        // CollectBox slides the box bar out and back; a tap while it moves is ignored.
         [Fact]
         public void CollectBoxSlidesTheBarOutAndBack()
         {
@@ -392,7 +392,7 @@ namespace Hopetown.Tests
             Assert.Equal(x, box.anchoredPosition.x, 1);
         }
 
-        // 8. YKMomController (in no scene) follows the player six units behind.
+        // YKMomController (in no scene) follows the player six units behind.
         [Fact]
         public void MomFollowsThePlayerSixUnitsBehind()
         {

@@ -9,7 +9,7 @@ using YKEnum;
 
 namespace Hopetown.Tests
 {
-    // Issue 7: the start screen, the main screen's buttons and pages, the hat shop, the settings, the
+    // The start screen, the main screen's buttons and pages, the hat shop, the settings, the
     // way back from a game, the background scene, the save, and the calls kept for the family scene.
     public class MainScreenTests : GameTest
     {
@@ -88,7 +88,7 @@ namespace Hopetown.Tests
             Assert.Equal(0f, kid.GetChild(0).rotation.eulerAngles.z, 2);
         }
 
-        // Issue 13: a press while the home kid is in the air does nothing; after landing it hops again.
+        // A press while the home kid is in the air does nothing; after landing it hops again.
         [Fact]
         public void HomeKidDoesNotHopAgainInTheAirButDoesAfterLanding()
         {
@@ -205,7 +205,7 @@ namespace Hopetown.Tests
             Assert.True(Freeman.AchievementList[(int)AchieventEnum.GetAllHat]);
         }
 
-        // Issue 13: a locked hat not for sale (too dear, or King and Leifen) shows its buy alert for 2 s.
+        // A locked hat not for sale (too dear, or King and Leifen) shows its buy alert for 2 s.
         [Fact]
         public void ALockedHatNotForSaleShowsItsBuyAlertForTwoSeconds()
         {
@@ -378,7 +378,7 @@ namespace Hopetown.Tests
             Assert.Equal(1, Freeman.OpenAdsGiftTime);
         }
 
-        // Issue 13: the first gift on the shelf fades the gift hint in and out; later gifts do not.
+        // The first gift on the shelf fades the gift hint in and out; later gifts do not.
         [Fact]
         public void TheFirstGiftOnTheShelfShowsTheGiftHintOnce()
         {

@@ -6,7 +6,7 @@ using YKEnum;
 
 namespace Hopetown.Tests
 {
-    // Issue 6: Scene1's flowers, hurts, monsters, talk, weather, achievements, gift box, hints and shadows.
+    // Scene1's flowers, hurts, monsters, talk, weather, achievements, gift box, hints and shadows.
     // Monsters, flowers and hurts come either from a seed (the game spawns them) or from the game's own
     // prefabs placed on a platform ahead the way YKPlatform's Create* methods place them.
     public class MonsterTests : GameTest
@@ -65,7 +65,7 @@ namespace Hopetown.Tests
             return icons;
         }
 
-        // ---- 1. flowers ---------------------------------------------------------------------------
+        // ---- flowers ---------------------------------------------------------------------------
 
         [Fact]
         public void RedAndGreenFlowersAddTheirCoinsToTheCounters()
@@ -86,7 +86,7 @@ namespace Hopetown.Tests
             Assert.True(red == null && green == null); // picked, they fade away
         }
 
-        // Issue 20: a stand holds one thing: flowers go around a grass collection and each other, and hurt
+        // A stand holds one thing: flowers go around a grass collection and each other, and hurt
         // grass around the flowers, whether the flowers came one here and there or on every stand.
         [Fact]
         public void FlowersGrassAndHurtsNeverShareAStand()
@@ -110,7 +110,7 @@ namespace Hopetown.Tests
             }
         }
 
-        // ---- 1 and 9. coin achievements, the banner queue, the hats at 15 and 20 -------------------
+        // ---- coin achievements, the banner queue, the hats at 15 and 20 -------------------
 
         [Fact]
         public void CoinAchievementsQueueOneBannerEachAndUnlockTheHatsAt15And20()
@@ -138,7 +138,7 @@ namespace Hopetown.Tests
             Assert.Equal(new[] { "ach13", "ach14", "ach15" }, BannersDuring(10));
         }
 
-        // Issue 12: the 15th queues the FirstGetHat banner and records it: shown once, and counted.
+        // The 15th queues the FirstGetHat banner and records it: shown once, and counted.
         [Fact]
         public void TheFifteenthAchievementQueuesTheFirstGetHatBannerOnceAndRecordsIt()
         {
@@ -157,7 +157,7 @@ namespace Hopetown.Tests
             Assert.Equal(16, Freeman.AchievementList.Count(done => done));
         }
 
-        // ---- 2. hurts and the snow monster's shield ------------------------------------------------
+        // ---- hurts and the snow monster's shield ------------------------------------------------
 
         [Fact]
         public void HurtGrassKillsThePlayer()
@@ -189,7 +189,7 @@ namespace Hopetown.Tests
             Assert.True(shield == null && snow == null);
         }
 
-        // ---- 3. the mosquito -----------------------------------------------------------------------
+        // ---- the mosquito -----------------------------------------------------------------------
 
         [Fact]
         public void AMosquitoFollowsForThirtySecondsAndFillsThePlatformsAheadWithFlowers()
@@ -218,7 +218,7 @@ namespace Hopetown.Tests
             Assert.False(GameManager.UseMonsterMosquito);
         }
 
-        // ---- 4. snails, flies and crabs ahead --------------------------------------------------------
+        // ---- snails, flies and crabs ahead --------------------------------------------------------
 
         static void OnTheNextPlatform(Component monster)
         {
@@ -226,7 +226,7 @@ namespace Hopetown.Tests
             Assert.InRange(monster.transform.position.x, next.transform.GetChild(0).position.x, next.transform.GetChild(1).position.x);
         }
 
-        // Snails once the game is hard (seed 1); a fly at any state, where no other monster is (seed 17, issue 20).
+        // Snails once the game is hard (seed 1); a fly at any state, where no other monster is (seed 17).
         [Fact]
         public void SnailsAndFliesAppearOnThePlatformsAheadOnceTheGameIsHard()
         {
@@ -264,7 +264,7 @@ namespace Hopetown.Tests
             Assert.InRange(Vector3.Distance(life.transform.position, overHead), 0, 0.1f); // it keeps by the player
         }
 
-        // ---- 5. the fly ----------------------------------------------------------------------------
+        // ---- the fly ----------------------------------------------------------------------------
 
         [Fact]
         public void AFlyComesOutOfTheHoleDivesAtThePlayerAndLeaves()
@@ -285,9 +285,9 @@ namespace Hopetown.Tests
             Assert.True(fly == null);
         }
 
-        // ---- 6. BaDa -------------------------------------------------------------------------------
+        // ---- BaDa -------------------------------------------------------------------------------
 
-        // Issue 12: the score never drops at lift-off (the landing just before the catch counts), and a
+        // The score never drops at lift-off (the landing just before the catch counts), and a
         // second flight measures from its own start.
         [Fact]
         public void BaDaCarriesThePlayerAheadAndTheFlightScores()
@@ -337,7 +337,7 @@ namespace Hopetown.Tests
             Assert.True(Freeman.FirstFlyTeach);
         }
 
-        // ---- 7. talk -------------------------------------------------------------------------------
+        // ---- talk -------------------------------------------------------------------------------
 
         [Fact]
         public void TappingASnailStartsATalkThatEndsAndGivesTheGameBack()
@@ -394,7 +394,7 @@ namespace Hopetown.Tests
             Assert.Equal(1, GameManager.CurrentPlatformIndex);
         }
 
-        // ---- 8. weather --------------------------------------------------------------------------
+        // ---- weather --------------------------------------------------------------------------
 
         [Fact]
         public void TheWeatherTurnsFromSunToRainToSnowAndThePlatformsAheadTurnSnowy()
@@ -421,7 +421,7 @@ namespace Hopetown.Tests
                 p.GetComponent<SpriteRenderer>().sprite == p.snowSprite)); // those in view stay as they are
         }
 
-        // ---- 10. the gift box ------------------------------------------------------------------------
+        // ---- the gift box ------------------------------------------------------------------------
 
         [Fact]
         public void TappingAGiftBoxGivesGreenCoinsAndTheGameGoesOn()
@@ -430,20 +430,19 @@ namespace Hopetown.Tests
             GameManager.CreateAdsGift(GameManager.NextPlatform.GetPlatformCenter() + new Vector3(0, 1.3f, 0));
             int green = Freeman.CoinGreen;
             Tap(GameManager.AdsGift);
-            string shown = Do("show");
-            int added = int.Parse(shown.Split('\n').Single(l => l.Contains("Canvas/CoinAdd/Text: +")).Split('+')[1]);
+            int added = int.Parse(Do("show").Split('\n').Single(l => l.Contains("Canvas/CoinAdd/Text: +")).Split('+')[1]);
             Assert.InRange(added, 10, 20);
             Do("wait 2.5");
             Assert.Equal(green + added, Freeman.CoinGreen);
             Assert.Contains("Canvas/CoinGreen: " + added, Do("show"));
             Assert.True(Shown(GameManager.OpenGiftAlertTrans) && Freeman.OpenGiftAlert); // the first-time hint
 
-            Assert.True(GameManager.AdsGift == null); // gone after its fade (issue 12): a press there is a jump
+            Assert.True(GameManager.AdsGift == null); // gone after its fade: a press there is a jump
             JumpToNext();
             Assert.Equal(1, GameManager.CurrentPlatformIndex);
         }
 
-        // ---- 11. first-time hints ------------------------------------------------------------------
+        // ---- first-time hints ------------------------------------------------------------------
 
         [Fact]
         public void FirstTimeHintsShowOnceAndAreRemembered()
@@ -467,7 +466,7 @@ namespace Hopetown.Tests
             Assert.False(Shown(GameManager.FirstTapJumpTrans) || Shown(GameManager.FirstGetMonsterTrans) || Shown(GameManager.FirstMeetGrassTrans));
         }
 
-        // ---- 12. the shadow background -------------------------------------------------------------
+        // ---- the shadow background -------------------------------------------------------------
 
         [Fact]
         public void ShadowsShiftWithTheCameraAndAShadowKidAndCloudsPass()

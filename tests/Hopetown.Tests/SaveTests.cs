@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Hopetown.Tests
 {
-    // Issue 2: YKFreeman keeps the save in PlayerPrefs.
+    // YKFreeman keeps the save in PlayerPrefs.
     public class SaveTests : GameTest
     {
         [Fact]
@@ -16,7 +16,7 @@ namespace Hopetown.Tests
             freeman.Coin = 1234;
             freeman.CoinGreen = 56;
             freeman.PlayerHat = YKEnum.PlayerHatType.King;
-            freeman.allHatList[3] = true;
+            freeman.allHatList[(int)YKEnum.PlayerHatType.King] = true;
             freeman.AchievementList[(int)YKEnum.AchieventEnum.FirstFly] = true;
             freeman.AddGamePoint(900);
             freeman.ScoreRankList[0].RankName = "ABC";
@@ -27,7 +27,7 @@ namespace Hopetown.Tests
             Assert.Equal(1234, next.Coin);
             Assert.Equal(56, next.CoinGreen);
             Assert.Equal(YKEnum.PlayerHatType.King, next.PlayerHat);
-            Assert.True(next.allHatList[3]);
+            Assert.True(next.allHatList[(int)YKEnum.PlayerHatType.King]);
             Assert.True(next.AchievementList[(int)YKEnum.AchieventEnum.FirstFly]);
             Assert.Equal(900, next.ScoreRankList[0].Score);
             Assert.Equal("ABC", next.ScoreRankList[0].RankName);

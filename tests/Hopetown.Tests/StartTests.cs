@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Hopetown.Tests
 {
-    // Issue 4: the host starts the game and a hop scores.
+    // The host starts the game and a hop scores.
     public class StartTests : GameTest
     {
         [Fact]
