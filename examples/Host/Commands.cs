@@ -112,11 +112,11 @@ namespace Hopetown.Host
                 return "unknown type: " + typeName;
             }
             MonoBehaviour found = null;
-            foreach (UnityEngine.Object o in UnityEngine.Object.FindObjectsOfType<MonoBehaviour>())
+            foreach (MonoBehaviour o in UnityEngine.Object.FindObjectsOfType<MonoBehaviour>())
             {
                 if (type.IsInstanceOfType(o) && (objectName == null || o.name == objectName))
                 {
-                    found = (MonoBehaviour)o;
+                    found = o;
                     break;
                 }
             }

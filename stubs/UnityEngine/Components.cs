@@ -11,7 +11,6 @@ namespace UnityEngine
 {
     public class Camera : Behaviour
     {
-        public bool orthographic = true;
         public float orthographicSize = 5f;
         float m_aspect = -1f;
 
@@ -113,7 +112,6 @@ namespace UnityEngine
 
     public class Renderer : Component
     {
-        public bool enabled = true;
         public string sortingLayerName = "Default";
         public int sortingOrder;
     }
@@ -165,10 +163,9 @@ namespace UnityEngine
         public static bool HasKey(string key) { return Values.ContainsKey(key); }
         public static string GetString(string key, string defaultValue = "") { return Values.TryGetValue(key, out string v) ? v : defaultValue; }
         public static void SetString(string key, string value) { Values[key] = value; Save(); }
-        public static void DeleteAll() { Values.Clear(); Save(); }
     }
 
-    // Public (and [SerializeField]) fields only, as Unity's JsonUtility; no properties.
+    // Public fields only, as Unity's JsonUtility; no properties.
     public static class JsonUtility
     {
         static readonly JsonSerializerOptions s_options = new JsonSerializerOptions

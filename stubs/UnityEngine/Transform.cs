@@ -51,8 +51,6 @@ namespace UnityEngine
             set { m_localRotation = m_parent == null ? value : Quaternion.Inverse(m_parent.rotation) * value; }
         }
 
-        public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-
         public Vector3 lossyScale
         {
             get { return m_parent == null ? m_localScale : Vector3.Scale(m_parent.lossyScale, m_localScale); }
@@ -155,8 +153,6 @@ namespace UnityEngine
             return t;
         }
 
-        public void Rotate(Vector3 eulers) { Rotate(eulers, Space.Self); }
-
         public void Rotate(Vector3 eulers, Space relativeTo)
         {
             Quaternion q = Quaternion.Euler(eulers);
@@ -175,8 +171,6 @@ namespace UnityEngine
             Vector3 a = axis.normalized * (float)Math.Sin(angle * Mathf.Deg2Rad / 2);
             m_localRotation = m_localRotation * new Quaternion(a.x, a.y, a.z, (float)Math.Cos(angle * Mathf.Deg2Rad / 2));
         }
-
-        public void Translate(Vector3 translation) { Translate(translation, Space.Self); }
 
         public void Translate(Vector3 translation, Space relativeTo)
         {
@@ -230,8 +224,6 @@ namespace UnityEngine
                 anchoredPosition = min + Vector2.Scale(sizeDelta, pivot);
             }
         }
-
-        public Rect rect { get { return new Rect(-sizeDelta.x * pivot.x, -sizeDelta.y * pivot.y, sizeDelta.x, sizeDelta.y); } }
 
         internal override void CopyLocalTo(Transform other)
         {

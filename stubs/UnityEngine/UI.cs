@@ -5,25 +5,9 @@ using System.Collections.Generic;
 
 namespace UnityEngine.Events
 {
-    public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
 
     public abstract class UnityEventBase { }
-
-    public class UnityEvent : UnityEventBase
-    {
-        readonly List<UnityAction> m_listeners = new List<UnityAction>();
-
-        public void AddListener(UnityAction call) { m_listeners.Add(call); }
-
-        public void Invoke()
-        {
-            foreach (UnityAction a in m_listeners.ToArray())
-            {
-                a();
-            }
-        }
-    }
 
     public class UnityEvent<T0> : UnityEventBase
     {

@@ -98,8 +98,7 @@ namespace Hopetown.Host
             game.MonsterGrassPerfab = Monster<YKMonsterGrass>("MonsterGrass", MonsterType.monsterGrass, "Body");
             game.MonsterMosquitoPerfab = Monster<YKMonsterMosquito>("MonsterMosquito", MonsterType.monsterMos, "Talk", "Wing", "Body");
             game.MonsterGrabPerfab = Monster<YKMonsterCrab>("MonsterCrab", MonsterType.monsterCrab, "body", "eye", "foot");
-            Rigidbody2D crabBody = game.MonsterGrabPerfab.gameObject.AddComponent<Rigidbody2D>();
-            crabBody.gravityScale = 1.5f; // YKMonsterCrab.JumpOut aims with a gravity of 15
+            game.MonsterGrabPerfab.gameObject.AddComponent<Rigidbody2D>().gravityScale = 1.5f; // YKMonsterCrab.JumpOut aims with a gravity of 15
             GameObject foot = game.MonsterGrabPerfab.transform.Find("foot").gameObject;
             foot.layer = BodyLayer; // stands on platforms, the player goes through (YKPlayerController ignores prophet)
             Box(foot, 0.8f, 0.4f, false);
@@ -325,11 +324,11 @@ namespace Hopetown.Host
             go.AddComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
             Scenes.Node(go.transform, "LeftEnd", new Vector3(-width / 2, 0, 0));
             Scenes.Node(go.transform, "RightEnd", new Vector3(width / 2, 0, 0));
-            Transform lab = Scenes.Node(go.transform, "codelab").transform;
+            Transform flowerStands = Scenes.Node(go.transform, "codelab").transform;
             int stands = type < 2 ? 5 : type < 6 ? 3 : 1;
             for (int i = 0; i < stands; i++)
             {
-                Scenes.Node(lab, "Stand" + i, new Vector3(width * ((i + 0.5f) / stands - 0.5f), 0.4f, 0));
+                Scenes.Node(flowerStands, "Stand" + i, new Vector3(width * ((i + 0.5f) / stands - 0.5f), 0.4f, 0));
             }
             Transform hole = Scenes.Node(go.transform, "FlyHole", new Vector3(0, -0.5f, 0)).transform;
             Sprite(Scenes.Node(hole, "Hole"));
